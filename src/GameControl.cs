@@ -557,6 +557,7 @@ using UnityScript.Lang;
 		WeaponControl weapon = (WeaponControl)Instantiate(weapons[w], pos + dir, Quaternion.identity);
 		
 		weapon.Setup(w, opponents, _Main.difficulty2);
+		weapon.SetTrackIndex((i + 4) % trackArray.length);
 		// The player's weapon track point lies 6 to 10 points past i, wrapped. With i = 17 on a
 		// 20-point track that is one of points 3 to 7.
 		player.SetWeaponTrackPoint((i + 6 + Random.Range(0, 5)) % trackArray.length);

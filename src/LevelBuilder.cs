@@ -251,11 +251,11 @@ public class LevelBuilder : MonoBehaviour
 		}
 		if (trans.gameObject.tag == "Forward")
 		{
-			forwardArray.Push(trans);
+			forwardArray.Push(trans.gameObject);
 		}
 		if (trans.gameObject.tag == "Reverse")
 		{
-			reverseArray.Push(trans);
+			reverseArray.Push(trans.gameObject);
 		}
 		// Rigidbodies and tagged markers stay unparented so the combine step leaves them separate.
 		if (!(trans.gameObject.GetComponent(typeof(Rigidbody)) != null) && !(trans.gameObject.tag == "NoCombine") && !(trans.gameObject.tag == "Forward") && !(trans.gameObject.tag == "Reverse"))

@@ -300,8 +300,8 @@ public class OpponentControl : MonoBehaviour
 			return;
 		if(inMenu)
 		{
-			// Menu alternates between its pose and the dance; the timer is not decremented in the
-			// code shown.
+			// Menu alternates between its pose and the dance.
+			menuPoseTimer -= Time.deltaTime;
 			if(menuPoseTimer < 0 && animPlaying != "Walk")
 			{
 				if(animPlaying == "MainDance")

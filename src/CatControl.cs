@@ -254,9 +254,9 @@ public class CatControl : MonoBehaviour {
 		catNum = i;
 		lives = ((int) _Main.catLives[catNum]);
 		// Cat stats scale linearly from cat data; higher difficulty divides grip.
-		speedMax = speedMaxDefault = 2 + 5 * RuntimeServices.UnboxSingle(main.GetCatData(catNum, 2));
-		accel = 0.1f * RuntimeServices.UnboxSingle(main.GetCatData(catNum, 3));
-		grip = 2f * RuntimeServices.UnboxSingle(main.GetCatData(catNum, 4)) / (_Main.difficulty);
+		speedMax = speedMaxDefault = 2 + 5 * RuntimeServices.UnboxSingle(main.GetCatData(_Main.cats[catNum], 2));
+		accel = 0.1f * RuntimeServices.UnboxSingle(main.GetCatData(_Main.cats[catNum], 3));
+		grip = 2f * RuntimeServices.UnboxSingle(main.GetCatData(_Main.cats[catNum], 4)) / (_Main.difficulty);
 		boostFactor = 1.5f;
 		jumpSpeed = 4;
 		weaponImmunity = new UnityScript.Lang.Array(new object[]{0, 0, 0, 0});

@@ -482,6 +482,8 @@ using UnityScript.Lang;
 			// current one leaves the arrays alone. Reverse modes compare against the inverted
 			// flag.
 			trackArray.Reverse();
+			// Checkpoint 0, on the start pad, stays first: the others turn round behind it.
+			checkpointArray.Push(checkpointArray.Shift());
 			checkpointArray.Reverse();
 			trackReversed = !trackReversed;
 			// startArray holds forward position and rotation at 0 and 1, and reversed ones at 2

@@ -25,7 +25,7 @@ namespace Boo.Lang.Runtime
 
 		/// <summary>
 		/// Converts value to toType: null and values already of that type pass through; lists and
-		/// arrays become an UnityScript Array; numbers, strings and bools convert with Convert
+		/// arrays become an UnityScript Array, a single value a one-item Array; numbers, strings and bools convert with Convert
 		/// (invariant culture); otherwise a public op_Implicit or op_Explicit of either type is
 		/// used. Anything else throws InvalidCastException.
 		/// </summary>
@@ -35,10 +35,11 @@ namespace Boo.Lang.Runtime
 			{
 				return value;
 			}
-			if (toType == typeof(UnityScript.Lang.Array) && value is IEnumerable && !(value is string))
+			if (toType == typeof(UnityScript.Lang.Array))
 			{
+				// A single value, such as a header line's name, becomes a one-item Array.
 				UnityScript.Lang.Array result = new UnityScript.Lang.Array();
-				foreach (object o in (IEnumerable)value)
+				foreach (object o in value is IEnumerable && !(value is string) ? (IEnumerable)value : new object[] { value })
 				{
 					result.Add(o);
 				}

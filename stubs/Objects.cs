@@ -48,7 +48,7 @@ namespace UnityEngine
 			var map = new Dictionary<Object, Object>();
 			GameObject copy = source.Copy(null, map);
 			copy.name = source.name + "(Clone)";
-			foreach (var pair in map) if (pair.Key is Component) CopyFields((Component)pair.Key, (Component)pair.Value, map);
+			foreach (var pair in map) if (pair.Key is Component && !(pair.Key is Transform)) CopyFields((Component)pair.Key, (Component)pair.Value, map);
 			copy.transform.position = position;
 			copy.transform.rotation = rotation;
 			Engine.Wake(copy);

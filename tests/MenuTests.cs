@@ -8,11 +8,11 @@ public class MenuTests : Play
 	public void SplashShowsItsImagesInTurnThenTheMenu()
 	{
 		Start("Splash");
-		Assert.True(Shows("[Splash01]"));
+		See("[Splash01]");
 		Do("wait 4.5");
-		Assert.True(Shows("[Splash02]", "alpha 0.5"));
+		See("[Splash02]", "alpha 0.5");
 		Do("wait 5");
-		Assert.True(Shows("[Splash03]", "alpha"));
+		See("[Splash03]", "alpha");
 		Do("wait 4.3");
 		Assert.Equal("Splash", Scene);
 		Do("wait 0.3");
@@ -23,8 +23,8 @@ public class MenuTests : Play
 	public void LoadingScreenSlidesPlayInLightsItAndFadesIntoTheGame()
 	{
 		Start("Menu");
-		Assert.True(Shows("\"These are the craziest fastest cats ever! No car ever handled like this!\""));
-		Assert.True(Shows("\"v1.00\""));
+		See("\"These are the craziest fastest cats ever! No car ever handled like this!\"");
+		See("\"v1.00\"");
 		Transform play = Obj("LoadingGUI/Play");
 		Assert.Equal(-0.35f, play.localPosition.y, 3);
 		Do("wait 1.1");
@@ -34,7 +34,7 @@ public class MenuTests : Play
 		Do("move 100 100");
 		Assert.Equal("PlayButton", play.renderer.sharedMaterial.name);
 		Do("click 403 320", "wait 0.5");
-		Assert.True(Shows("[Fade]", "alpha 0.5"));
+		See("[Fade]", "alpha 0.5");
 		Do("wait 0.7");
 		Assert.Equal("Game", Scene);
 	}
@@ -46,7 +46,7 @@ public class MenuTests : Play
 		AudioSource music = Obj("MenuCamera").audio;
 		Assert.False(music.isPlaying);
 		Do("wait 1.5");
-		Assert.True(Shows("Label 169,370,150,64 \"Ginger\""));
+		See("Label 169,370,150,64 \"Ginger\"");
 		Assert.True(music.isPlaying);
 		Assert.Equal("MenuMusic", music.clip.name);
 		Assert.Equal(0.6f, music.volume, 3);
@@ -59,22 +59,22 @@ public class MenuTests : Play
 	{
 		Start();
 		Strip(0);
-		Assert.True(Shows("TextField 100,7,500,64 \"Crazy Cats\""));
-		Assert.True(Shows("Label 110,267,120,64 \"Ginger\""));
-		Assert.True(Shows("Label 594,267,120,64 \"\""));
+		See("TextField 100,7,500,64 \"Crazy Cats\"");
+		See("Label 110,267,120,64 \"Ginger\"");
+		See("Label 594,267,120,64 \"\"");
 		Do("move 154 194");
-		Assert.True(Shows("\"Lives: 3\\nSpeed: 30mph\\nAcceleration: 100%\\nGrip: 100%\\nBoost: 45mph\\nJump: 80%\""));
+		See("\"Lives: 3\\nSpeed: 30mph\\nAcceleration: 100%\\nGrip: 100%\\nBoost: 45mph\\nJump: 80%\"");
 		Tap(365, 275, 417, 315);
 		Do("type Tabby Tigers Racing Team");
-		Assert.True(Shows("TextField 100,7,500,64 \"Tabby Tigers Rac\" focused"));
+		See("TextField 100,7,500,64 \"Tabby Tigers Rac\" focused");
 		Do("key return");
 		Tap(365, 275, 417, 315);
-		Assert.True(Shows("TextField 100,7,500,64 \"\" focused"));
+		See("TextField 100,7,500,64 \"\" focused");
 		Do("key return");
-		Assert.True(Shows("TextField 100,7,500,64 \"Tabby Tigers Rac\""));
+		See("TextField 100,7,500,64 \"Tabby Tigers Rac\"");
 		Tap(70, 80, 115, 250);
 		Do("wait 1.5");
-		Assert.True(Shows("Label 500,265,200,64 \"Ginger\\nLives: 3\""));
+		See("Label 500,265,200,64 \"Ginger\\nLives: 3\"");
 		Assert.Equal("Tabby Tigers Rac", PlayerPrefs.GetString("teamName"));
 	}
 
@@ -84,26 +84,26 @@ public class MenuTests : Play
 		Start();
 		_Main.jackets = new[] { 1, 1, 1, 1, 1, 0, 0, 0, 0, 0, 0 };
 		Strip(1);
-		Assert.True(Shows("Label 500,265,200,64 \"Ginger\\nLives: 3\""));
+		See("Label 500,265,200,64 \"Ginger\\nLives: 3\"");
 		GameObject arrow = Obj("MenuCamera/MenuGUI/ArrowR").gameObject;
 		Assert.True(arrow.active);
 		Do("move 200 237");
-		Assert.True(Shows("\"Denim Jacket\\nGrip +5%\""));
+		See("\"Denim Jacket\\nGrip +5%\"");
 		Tap(287, 117, 302, 152);
 		Do("wait 0.5", "move 200 237");
-		Assert.True(Shows("\"Tracksuit Top\\nSpeed +5%\""));
+		See("\"Tracksuit Top\\nSpeed +5%\"");
 		Do("click 200 237");
 		Assert.Equal(1, PlayerPrefs.GetInt("catJacket0"));
 		Assert.Equal("JacketSkin02", Obj("Opp1").Find("CatTransform/CatAnim").renderer.materials[1].mainTexture.name);
 		Tap(125, 194, 181, 272);
-		Assert.True(Shows("\"YOU HAVE NO HEADGEAR.\\nBUY SOME IN THE STORE.\""));
+		See("\"YOU HAVE NO HEADGEAR.\\nBUY SOME IN THE STORE.\"");
 		Assert.False(arrow.active);
 		Tap(365, 275, 417, 315);
 		Do("type Whiskers McFluffy", "key return");
-		Assert.True(Shows("\"Whiskers McF\\nLives: 3\""));
+		See("\"Whiskers McF\\nLives: 3\"");
 		Strip(0);
 		Assert.Equal("Whiskers McF", PlayerPrefs.GetString("catName0"));
-		Assert.True(Shows("Label 110,267,120,64 \"Whiskers McF\""));
+		See("Label 110,267,120,64 \"Whiskers McF\"");
 	}
 
 	[Fact] // 6
@@ -111,23 +111,23 @@ public class MenuTests : Play
 	{
 		Start();
 		Strip(2);
-		Assert.True(Shows("\"Clothes Store\""));
-		Assert.True(Shows("\"BANK: $100\""));
+		See("\"Clothes Store\"");
+		See("\"BANK: $100\"");
 		Do("click 200 237");
-		Assert.True(Shows("\"Denim Jacket\\nGrip +5%\""));
-		Assert.True(Shows("\"COST: $25\""));
+		See("\"Denim Jacket\\nGrip +5%\"");
+		See("\"COST: $25\"");
 		Tap(365, 203, 415, 230);
-		Assert.True(Shows("\"BANK: $75\""));
-		Assert.True(Shows("\"This item has been added to your collection.\""));
+		See("\"BANK: $75\"");
+		See("\"This item has been added to your collection.\"");
 		Assert.Equal(75, PlayerPrefs.GetInt("cash"));
 		Assert.StartsWith("1,0,", PlayerPrefs.GetString("jackets"));
 		Do("click 200 237");
-		Assert.True(Shows("\"PURCHASED\""));
-		Assert.True(Shows("Label 200,250,32,32 [Tick]"));
+		See("\"PURCHASED\"");
+		See("Label 200,250,32,32 [Tick]");
 		Tap(65, 117, 80, 152);
 		Do("wait 0.5", "click 200 237");
-		Assert.True(Shows("\"Golden Suit\\nSpeed +10%, Boost +10%\""));
-		Assert.True(Shows("\"TOO EXPENSIVE\""));
+		See("\"Golden Suit\\nSpeed +10%, Boost +10%\"");
+		See("\"TOO EXPENSIVE\"");
 		Tap(365, 203, 415, 230);
 		Assert.Equal(75, PlayerPrefs.GetInt("cash"));
 	}
@@ -137,14 +137,14 @@ public class MenuTests : Play
 	{
 		Start();
 		Strip(3);
-		Assert.True(Shows("Toggle 200,100,180,30 \"MUSIC\" on"));
-		Assert.True(Shows("Toggle 200,190,180,30 \"VISUAL EFFECTS\" on"));
+		See("Toggle 200,100,180,30 \"MUSIC\" on");
+		See("Toggle 200,190,180,30 \"VISUAL EFFECTS\" on");
 		Do("move 250 115");
-		Assert.True(Shows("Box 220,120,200,32 \"Turn music on and off\""));
+		See("Box 220,120,200,32 \"Turn music on and off\"");
 		Do("click 250 115", "click 250 175", "click 250 205");
-		Assert.True(Shows("\"MUSIC\" off"));
-		Assert.True(Shows("\"HIGH QUALITY\" off"));
-		Assert.True(Shows("\"VISUAL EFFECTS\" off"));
+		See("\"MUSIC\" off");
+		See("\"HIGH QUALITY\" off");
+		See("\"VISUAL EFFECTS\" off");
 		Assert.Equal(0, Obj("MenuCamera").audio.volume);
 		Assert.Equal(QualityLevel.Fast, QualitySettings.currentLevel);
 		Assert.False(Get<MotionBlur>().enabled);
@@ -157,13 +157,13 @@ public class MenuTests : Play
 	{
 		Start();
 		Strip(4);
-		Assert.True(Shows("Label 127,7,320,64 \"Help\""));
-		Assert.True(Shows("[HelpPage01]"));
+		See("Label 127,7,320,64 \"Help\"");
+		See("[HelpPage01]");
 		Tap(50, 110, 80, 160);
-		Assert.True(Shows("[HelpPage05]"));
+		See("[HelpPage05]");
 		Tap(400, 110, 430, 160);
 		Tap(400, 110, 430, 160);
-		Assert.True(Shows("[HelpPage02]"));
+		See("[HelpPage02]");
 	}
 
 	[Fact] // 9
@@ -172,19 +172,19 @@ public class MenuTests : Play
 		Save("testDay", 13);
 		Start(help: true);
 		Strip(5);
-		Assert.True(Shows("\"Cat of the Day\""));
-		Assert.True(Shows("\"Name: Snowball\\nLives: 2\\nSpeed: 34mph\\nAcceleration: 115%\\nGrip: 85%\""));
-		Assert.True(Shows("Label 329,245,32,32 [Padlock]"));
-		Assert.True(Shows("\"Play the Time Trial first to unlock the races.\""));
+		See("\"Cat of the Day\"");
+		See("\"Name: Snowball\\nLives: 2\\nSpeed: 34mph\\nAcceleration: 115%\\nGrip: 85%\"");
+		See("Label 329,245,32,32 [Padlock]");
+		See("\"Play the Time Trial first to unlock the races.\"");
 		Tap(176, 80, 240, 180);
 		Do("wait 2");
-		Assert.True(Shows("\"Challenges\""));
+		See("\"Challenges\"");
 		_Main.challenges[0] = 1;
 		Do("wait 0.1");
-		Assert.False(Shows("[Padlock]"));
-		Assert.True(Shows("Label 216,245,32,32 [Tick]"));
+		NotSee("[Padlock]");
+		See("Label 216,245,32,32 [Tick]");
 		Tap(176, 80, 240, 180);
 		Do("wait 3.5");
-		Assert.True(Shows("\"Race: Beat all 5 opponents over a 3 lap race.\""));
+		See("\"Race: Beat all 5 opponents over a 3 lap race.\"");
 	}
 }

@@ -70,6 +70,10 @@ public abstract class Play : IDisposable
 
 	protected bool Shows(params string[] texts) => Line(texts) != null;
 
+	protected void See(params string[] texts) => Assert.True(Shows(texts), "missing " + string.Join(" + ", texts) + " in:\n" + string.Join("\n", Last));
+
+	protected void NotSee(params string[] texts) => Assert.False(Shows(texts), "shown " + string.Join(" + ", texts));
+
 	protected static string F(FormattableString s) => s.ToString(CultureInfo.InvariantCulture);
 
 	/// <summary>Clicks the middle of a menu button rect: left, bottom, right, top in 480x320 units from the bottom left.</summary>
@@ -110,6 +114,23 @@ public abstract class Play : IDisposable
 		foreach (int i in order.Length > 0 ? order : new[] { 1, 2, 3 })
 		{
 			Place(c[i][0], c[i][1]);
+			Do("wait 0.02");
+		}
+	}
+
+	/// <summary>The track points of tests/data/level01.txt.</summary>
+	protected static readonly Vector3[] Track = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "data", "level01.txt"))
+		.SkipWhile(l => l != "Track").Skip(1).TakeWhile(l => l != "finish").Select(l => l.Split(','))
+		.Select(p => new Vector3(float.Parse(p[0], CultureInfo.InvariantCulture), 0, float.Parse(p[2], CultureInfo.InvariantCulture))).ToArray();
+
+	/// <summary>Takes the cat along the track points from..to (forward; backward when to is less), a frame on each, facing the way it goes.</summary>
+	protected void Along(int from, int to)
+	{
+		int n = Track.Length, step = to >= from ? 1 : -1;
+		for (int i = from; i != to + step; i += step)
+		{
+			Vector3 a = Track[(i + n) % n], b = Track[(i + step + n) % n];
+			Place(a.x, a.z, (float)(System.Math.Atan2(b.x - a.x, b.z - a.z) * 180 / System.Math.PI));
 			Do("wait 0.02");
 		}
 	}

@@ -126,8 +126,8 @@ namespace Boo.Lang.Runtime
 		/// <summary>
 		/// a op b for the operator method names op_Addition, op_Subtraction, op_Multiply,
 		/// op_Division, op_Modulus, op_GreaterThan, op_GreaterThanOrEqual, op_LessThan and
-		/// op_LessThanOrEqual. Numbers of any boxed type are promoted to the wider of int, long,
-		/// float and double (int / int stays int); op_Addition with a string on either side joins
+		/// op_LessThanOrEqual. Numbers of any boxed type are promoted to the wider of int, float
+		/// and double (int / int stays int); op_Addition with a string on either side joins
 		/// the two as text. Other operands use a public static operator method of either type.
 		/// </summary>
 		public static object InvokeBinaryOperator(string op, object a, object b)
@@ -139,38 +139,13 @@ namespace Boo.Lang.Runtime
 			if (IsNumber(a) && IsNumber(b))
 			{
 				TypeCode ta = Convert.GetTypeCode(a), tb = Convert.GetTypeCode(b);
-				if (ta == TypeCode.Double || tb == TypeCode.Double || ta == TypeCode.Decimal || tb == TypeCode.Decimal)
-				{
-					return Arith(op, Convert.ToDouble(a, Inv), Convert.ToDouble(b, Inv));
-				}
-				if (ta == TypeCode.Single || tb == TypeCode.Single)
-				{
-					object r = Arith(op, Convert.ToSingle(a, Inv), Convert.ToSingle(b, Inv));
-					return r is double ? (object)(float)(double)r : r;
-				}
-				if (ta >= TypeCode.UInt32 || tb >= TypeCode.UInt32)
-				{
-					long x = Convert.ToInt64(a, Inv), y = Convert.ToInt64(b, Inv);
-					switch (op)
-					{
-						case "op_Addition": return x + y;
-						case "op_Subtraction": return x - y;
-						case "op_Multiply": return x * y;
-						case "op_Division": return x / y;
-						case "op_Modulus": return x % y;
-					}
-					return Arith(op, x, y);
-				}
-				int i = Convert.ToInt32(a, Inv), j = Convert.ToInt32(b, Inv);
-				switch (op)
-				{
-					case "op_Addition": return i + j;
-					case "op_Subtraction": return i - j;
-					case "op_Multiply": return i * j;
-					case "op_Division": return i / j;
-					case "op_Modulus": return i % j;
-				}
-				return Arith(op, i, j);
+				bool integral = ta != TypeCode.Single && ta != TypeCode.Double && tb != TypeCode.Single && tb != TypeCode.Double;
+				object r = Arith(op, Convert.ToDouble(a, Inv), Convert.ToDouble(b, Inv));
+				if (!(r is double)) return r;
+				double d = (double)r;
+				if (!integral) return ta == TypeCode.Double || tb == TypeCode.Double ? d : (object)(float)d;
+				// int / int stays int, cut toward zero.
+				return (int)Math.Truncate(d);
 			}
 			object[] args = new object[] { a, b };
 			foreach (object side in args)

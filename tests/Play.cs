@@ -139,6 +139,6 @@ public abstract class Play : IDisposable
 	protected void CrossStart()
 	{
 		Place(-3, -10);
-		Do("hold up 1.2");
+		Do("hold up 2");
 	}
 }

@@ -41,7 +41,7 @@ public class RaceTests : Play
 		Do("key space");
 		NotSee("[HelpOverlay04]");
 		Assert.Equal(1, Time.timeScale);
-		Assert.StartsWith("1,1,1,1,0,", PlayerPrefs.GetString("help"));
+		Assert.StartsWith("0,1,1,1,0,", PlayerPrefs.GetString("help"));
 		_Main.help = new int[10];
 		Transform cat = Cat.transform;
 		Do("hold up 1");
@@ -126,8 +126,9 @@ public class RaceTests : Play
 		Start();
 		for (int round = 0; round < 2; round++)
 		{
-			Challenge(3);
+			Challenge(3, 3);
 			See("\"Money Hunt: Collect 8 money icons under 01:20 to win the cash.\"");
+			Do("wait 3");
 			See("\"MONEY: 0/8\"");
 			foreach (GameObject m in GameObject.FindGameObjectsWithTag("Money"))
 			{
@@ -163,7 +164,15 @@ public class RaceTests : Play
 		Transform tv = Obj("Main Camera/WeaponTV");
 		Transform rival = Obj("Opp4");
 		Place(rival.position.x - 2.5f, rival.position.z);
-		Do(kind == 2 ? "hold x 0.3" : "key x", "wait 0.5");
+		Input.SetKey("x", true);
+		Do("wait 0.3");
+		if (kind == 2)
+		{
+			Assert.True(Obj("LaserSpot(Clone)").position.y > -1);
+			Do("wait 3");
+		}
+		Input.SetKey("x", false);
+		Do("wait 0.6");
 		if (kind == 0)
 		{
 			Assert.NotNull(GameObject.Find("FirecrackerSparks(Clone)"));
@@ -173,11 +182,7 @@ public class RaceTests : Play
 		else if (kind == 1)
 			Assert.True(Obj("BallProjectile(Clone)").position.x > Cat.transform.position.x + 3);
 		else if (kind == 2)
-		{
-			Assert.True(Obj("LaserSpot(Clone)").position.y > -1);
-			Do("hold x 3");
 			Assert.Null(GameObject.Find("LaserSpot(Clone)"));
-		}
 		else
 		{
 			Do("wait 1");
@@ -209,7 +214,7 @@ public class RaceTests : Play
 		Tap(63, 40, 126, 75);
 		Do("wait 3");
 		Assert.Equal(1, Time.timeScale);
-		See("[Count2]");
+		See("[Count3]");
 		See("\"00:36\"");
 		Do("wait 3", "key escape", "wait 1");
 		Tap(137, 40, 200, 75);

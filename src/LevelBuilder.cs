@@ -51,7 +51,7 @@ public class LevelBuilder : MonoBehaviour
 		game = (GameControl)UnityEngine.Object.FindObjectOfType(typeof(GameControl));
 		player = (CatControl)UnityEngine.Object.FindObjectOfType(typeof(CatControl));
 		main = game.GetMain();
-		creator = Application.loadedLevelName != "Game";
+		creator = UnityEngine.Object.FindObjectOfType(typeof(LevelCreator)) != null;
 		loadedObjects = new UnityScript.Lang.Array();
 	}
 

@@ -652,12 +652,12 @@ public class MenuGUI : UnityEngine.MonoBehaviour
 					break;
 				}
 			}
-			this.catName = _Main.catNames[this.catChosen];
 			this.main.SaveCatActive(this.catChosen);
 			if (this.lostCatReborn)
 			{
 				this.main.CatRebirth();
 			}
+			this.catName = _Main.catNames[this.catChosen];
 		}
 		this.Invoke("GameOver", 2f);
 	}

@@ -871,13 +871,13 @@ public class OpponentControl : MonoBehaviour
 				Vector3 dir = (player.transform.position - transform.position).normalized;
 				// Throw direction tilts toward up and scales with distance to arc the ball onto
 				// the player.
-				pb.Fire( Vector3.MoveTowards(dir, Vector3.up, 0.2f) * distanceFromPlayer * 40, collider, catIndex-1, game.GetOpponents());
+				pb.Fire( Vector3.MoveTowards(dir, Vector3.up, 0.2f) * distanceFromPlayer * 40, collider, catIndex, game.GetOpponents());
 				weapon.DropWeapon();
 				sfx.PlaySFX(1, 1);
 			}else if(weaponNum == 3)	//hologram disc
 			{
 				HologramWeapon ph = (HologramWeapon)Instantiate(game.GetHologramDisc(), weapon.transform.position + weapon.transform.up*0.7f + weapon.transform.forward*0.3f, Quaternion.identity);
-				ph.Fire( Vector3.MoveTowards(-transform.forward, Vector3.up, 0.7f) * distanceFromPlayer * 20, collider, catIndex-1, game.GetOpponents());
+				ph.Fire( Vector3.MoveTowards(-transform.forward, Vector3.up, 0.7f) * distanceFromPlayer * 20, collider, catIndex, game.GetOpponents());
 				weapon.DropWeapon();
 				sfx.PlaySFX(1, 1);
 			}

@@ -154,7 +154,8 @@ namespace UnityEngine
 				Vector3 dir = move / length;
 				// Stopping a skin width short along the surface normal, not along the move.
 				float back = skinWidth / Mathf.Max(-Vector3.Dot(dir, n), 0.1f);
-				Vector3 step = dir * Mathf.Max(0, t * length - back);
+				// From a touching start this steps back out to the skin width.
+				Vector3 step = dir * (t * length - back);
 				transform.position += step;
 				moved += step;
 				flags |= flag;

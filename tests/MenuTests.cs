@@ -187,4 +187,31 @@ public class MenuTests : Play
 		Do("wait 3.5");
 		See("\"Race: Beat all 5 opponents over a 3 lap race.\"");
 	}
+
+	[Fact] // 21
+	public void CheatPanelSetsATestDayFillsAndResetsTheTeamAndEasesTheWin()
+	{
+		Start();
+		Get<MenuGUI>().cheatActive = true;
+		Do("click 10 10");
+		See("Button 20,140,100,20 \"Close\"");
+		Do("click 60 90");
+		Strip(0);
+		See("Label 594,267,120,64 \"Sooty\"");
+		Do("click 10 10", "click 60 60");
+		Strip(0);
+		See("Label 231,267,120,64 \"\"");
+		Do("click 10 10", "click 60 120");
+		Assert.Equal(new[] { 1, 1, 1, 0 }, _Main.challenges);
+		Do("click 60 150", "wait 0.1");
+		NotSee("\"Close\"");
+		Challenge(3);
+		Place(6.86f, -8.5f);
+		Do("wait 4");
+		See("\"CHALLENGES COMPLETED\"");
+		Do("click 10 10", "type \\b7", "click 90 30", "wait 0.1");
+		Assert.Equal("Splash", Scene);
+		Assert.Equal(7, PlayerPrefs.GetInt("testDay"));
+		Assert.Equal(7, _Main.catOfTheDay);
+	}
 }

@@ -41,6 +41,15 @@ public abstract class Play : IDisposable
 		if (scene == "Game") Do(F($"wait {wait}"));
 	}
 
+	/// <summary>From the splash screen through the loading screen to the Game scene's menu.</summary>
+	protected void ToGame()
+	{
+		Start("Splash");
+		Do("wait 14.2", "wait 1.1", "click 403 320", "wait 3.5");
+		Assert.Equal("Game", Scene);
+		_Main.help = new int[10];
+	}
+
 	/// <summary>Saves a PlayerPrefs value in the test's file before the game starts.</summary>
 	protected void Save(string key, object value)
 	{

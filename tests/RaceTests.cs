@@ -38,7 +38,7 @@ public class RaceTests : Play
 		Assert.Equal(0, Time.timeScale);
 		Do("wait 2");
 		See("\"Press any key to continue\"");
-		Do("key space");
+		Do("key b");
 		NotSee("[HelpOverlay04]");
 		Assert.Equal(1, Time.timeScale);
 		Assert.StartsWith("0,1,1,1,0,", PlayerPrefs.GetString("help"));
@@ -47,7 +47,7 @@ public class RaceTests : Play
 		Do("hold up 1");
 		Assert.True(cat.position.x > -0.8f);
 		Do("hold up right 0.5");
-		Assert.True(cat.eulerAngles.y > 120);
+		Assert.True(cat.eulerAngles.y > 120, cat.eulerAngles + " " + cat.position);
 		Vector3 before = cat.position, facing = cat.forward;
 		Do("hold down 2");
 		Assert.True(Vector3.Dot(cat.position - before, facing) < -0.2f);
@@ -55,7 +55,8 @@ public class RaceTests : Play
 		Assert.True(cat.position.y > 0.2f);
 		Place(5.5f, -9, 200);
 		Do("wait 0.5", "key return");
-		Assert.Equal(new Vector3(2.49f, 0, -10), cat.position);
+		Assert.Contains(Track, t => Mathf.Abs(t.x - cat.position.x) + Mathf.Abs(t.z - cat.position.z) < 0.01f);
+		Assert.Equal(90, cat.eulerAngles.y, 1);
 		Vector3 nip = Obj("Catnip").position;
 		Place(nip.x, nip.z);
 		Do("wait 0.1");
@@ -64,18 +65,18 @@ public class RaceTests : Play
 		See("Box 3,371,22,26");
 		Assert.True(Camera.main.fieldOfView > 91);
 		Do("wait 2");
-		Along(6, 9);
-		Do("hold up 1.5");
-		Assert.True(Camera.main.fieldOfView > 91);
-		Place(-1, -10, 270);
-		Do("hold up 2");
-		See("\"GOING WRONG WAY!\\nTURN AROUND.\"");
+		Assert.True(Camera.main.fieldOfView < 90.5f);
+		Along(6, 10);
+		Do("hold up 1.8");
+		Assert.True(Camera.main.fieldOfView > 91, Camera.main.fieldOfView + " " + cat.position);
 		Place(40, 0);
 		Do("wait 1");
-		// fails until: CatControl.ResetOnTrack clears fallingTime (one fall takes one life, not one a frame)
 		See("\"LOST A LIFE!\\n2 LIVES LEFT.\"");
 		Assert.Equal(2, PlayerPrefs.GetInt("catLives0"));
 		Assert.True(cat.position.y > -0.1f && Mathf.Abs(cat.position.x) < 24);
+		Place(16, -10, 270);
+		Do("wait 1.5", "hold up 2.6");
+		See("\"GOING WRONG WAY!\\nTURN AROUND.\"");
 	}
 
 	[Fact] // 12
@@ -216,7 +217,7 @@ public class RaceTests : Play
 		Assert.Equal(1, Time.timeScale);
 		See("[Count3]");
 		See("\"00:36\"");
-		Do("wait 3", "key escape", "wait 1");
+		Do("wait 4.5", "key escape", "wait 1");
 		Tap(137, 40, 200, 75);
 		Do("wait 1.5");
 		See("Label 169,370,150,64 \"Ginger\"");

@@ -208,8 +208,8 @@ public static class Scenes
 		Rend(anim, Art.Mat("CatSkin"), Art.Mat("Jacket"), Art.Mat("Hat"), Art.Mat("Shoes"));
 		GameObject b = Make("Base", anim.transform);
 		GameObject back = Make("Back", b.transform);
-		back.transform.localPosition = new Vector3(0, 0.3f, -0.05f);
 		Make("Weapon", back.transform);
+		back.transform.localPosition = new Vector3(0, 0.3f, -0.05f);
 		return cat;
 	}
 

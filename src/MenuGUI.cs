@@ -1530,6 +1530,7 @@ public class MenuGUI : UnityEngine.MonoBehaviour
 			if (replaceOutDone)
 			{
 				this.EnlistCat(this.catChosen);
+				this.catName = _Main.catNames[this.catChosen];
 				this.catReplaceState = 2;
 				this.timer = 0f;
 			}

@@ -92,7 +92,6 @@ public class GameTests : Play
 		Assert.NotNull(Obj("Ground"));
 		Assert.Null(Get<LevelCopier>());
 		Assert.NotNull(Obj("Copier"));
-		// fails until: LevelBuilder.CheckLevelIsLoaded passes over a missing LevelCreator
 		Do("wait 1");
 		Assert.Equal(1, Obj("LevelBuilder").Cast<Transform>().Count(t => t.name == "Start"));
 	}

@@ -26,6 +26,9 @@ public abstract class Play : IDisposable
 
 	public void Dispose()
 	{
+		foreach (string key in new[] { "x", "up", "z" }) Input.SetKey(key, false);
+		Input.SetMouseButton(0, false);
+		GUI.FocusControl("");
 		Engine.Reset();
 		PlayerPrefs.UseFile(null);
 		try { Directory.Delete(Dir, true); } catch (IOException) { }

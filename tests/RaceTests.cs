@@ -47,7 +47,7 @@ public class RaceTests : Play
 		Do("hold up 1");
 		Assert.True(cat.position.x > -0.8f);
 		Do("hold up right 0.5");
-		Assert.True(cat.eulerAngles.y > 120, cat.eulerAngles + " " + cat.position);
+		Assert.True(cat.eulerAngles.y > 120);
 		Vector3 before = cat.position, facing = cat.forward;
 		Do("hold down 2");
 		Assert.True(Vector3.Dot(cat.position - before, facing) < -0.2f);
@@ -68,7 +68,7 @@ public class RaceTests : Play
 		Assert.True(Camera.main.fieldOfView < 90.5f);
 		Along(6, 10);
 		Do("hold up 1.8");
-		Assert.True(Camera.main.fieldOfView > 91, Camera.main.fieldOfView + " " + cat.position);
+		Assert.True(Camera.main.fieldOfView > 91);
 		Place(40, 0);
 		Do("wait 1");
 		See("\"LOST A LIFE!\\n2 LIVES LEFT.\"");

@@ -173,7 +173,6 @@ public class RuleTests : Play
 		Place(aim.x, aim.z);
 		Do("wait 0.3");
 		Transform ball = Obj("BallProjectile(Clone)");
-		// fails until: OpponentControl.FireWeapon passes catIndex (not catIndex-1) as the thrower
 		Assert.NotEqual(rival.name, ball.root.name);
 		Assert.True(Vector3.Distance(ball.position, aim) < Vector3.Distance(rival.position, aim));
 	}
@@ -218,7 +217,6 @@ public class RuleTests : Play
 		See("Label 110,267,120,64 \"" + (onlyCat ? "Bruiser" : "") + "\"");
 		See("Label 231,267,120,64 \"" + (onlyCat ? "" : "Tabby") + "\"");
 		Assert.Equal(onlyCat ? 6 : -1, PlayerPrefs.GetInt("cat0"));
-		// fails until: MenuGUI.StartGameOver reads catName after CatRebirth (the strip shows the new cat)
 		See("Label 169,370,150,64 \"" + (onlyCat ? "Bruiser" : "Tabby") + "\"");
 	}
 
@@ -245,6 +243,7 @@ public class RuleTests : Play
 		See(fullTeam ? "Label 352,267,120,64 \"Snowball\"" : "Label 231,267,120,64 \"Snowball\"");
 		Assert.Equal(5, PlayerPrefs.GetInt(fullTeam ? "cat2" : "cat1"));
 		if (fullTeam) See("Label 231,267,120,64 \"Tabby\"");
+		See("Label 169,370,150,64 \"" + (fullTeam ? "Snowball" : "Ginger") + "\"");
 	}
 
 	[Fact]
@@ -274,7 +273,7 @@ public class RuleTests : Play
 	[Fact]
 	public void ALevelSavedByTheCreatorIsBuiltBackByLevelBuilder()
 	{
-		Start("Level01");
+		Start("Level01", editor: true);
 		Do("wait 1");
 		See("\"Level created successfully\"");
 		Assert.Equal(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "data", "level01.txt")).Trim(), Level.Trim());

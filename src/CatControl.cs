@@ -341,7 +341,8 @@ public class CatControl : MonoBehaviour {
 			grounded = false;
 			if (nearJumpPoint && speed < 6) speed += 2;
 			PlayAnim("Jump", 0.2f, 1f);
-			if (showingJumpOverlay) hud.ClearHelpOverlay();
+			// A jump clears the jump hint, never a panel that pauses the race (GameHUD ends those).
+			if (showingJumpOverlay && Time.timeScale > 0) hud.ClearHelpOverlay();
 			if (state == 23) {
 				jumpPos = transform.position;
 				UpdateTrack(1);

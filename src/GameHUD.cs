@@ -533,9 +533,9 @@ public class GameHUD : MonoBehaviour
         this.timeleft -= Time.deltaTime;
         // Summing timeScale/deltaTime per frame and dividing by the frame count gives an average
         // fps; frames while timeScale is zero add nothing to either sum.
-        this.accum += Time.timeScale / Time.deltaTime;
         if (Time.timeScale > 0f)
         {
+            this.accum += Time.timeScale / Time.deltaTime;
             this.frames++;
         }
         // The first sample comes after three seconds so start-up frames are averaged; later

@@ -1798,7 +1798,9 @@ public class MenuGUI : UnityEngine.MonoBehaviour
 					this.menuLight1.enabled = true;
 					this.menuLight2.enabled = true;
 					this.hud.SetPage(-1);
+					this.hud.GameOver();
 					this.game.OpenMenu();
+					this.player.SetInControl(false);
 					this.SetMenuPage(11, 1);
 					this.StartMusic();
 					this.PlayFX();

@@ -18,9 +18,16 @@ public class GameTests : Play
 		Do("click 200 237");
 		Tap(365, 203, 415, 230);
 		Challenge(0);
+		for (int i = 0; i < 5; i++)
+		{
+			Do("key escape", "wait 1");
+			Tap(355, 40, 418, 75);
+			Do("wait 0.8");
+		}
 		Checkpoints();
 		CrossStart();
 		Do("wait 3");
+		Assert.Equal("1,1,1,1", PlayerPrefs.GetString("options"));
 		Assert.Equal(1.05f, PlayerPrefs.GetFloat("difficulty"), 3);
 		Assert.Equal(1.025f, PlayerPrefs.GetFloat("difficulty2"), 3);
 		Engine.Reset();

@@ -77,6 +77,20 @@ public class RaceTests : Play
 		Place(16, -10, 270);
 		Do("wait 1.5", "hold up 2.6");
 		See("\"GOING WRONG WAY!\\nTURN AROUND.\"");
+		_Main.help[3] = 1;
+		Along(12, 27);
+		See("[HelpOverlay03]");
+		Do("wait 0.1", "key space");
+		NotSee("[HelpOverlay03]");
+		_Main.help[6] = 1;
+		nip = Obj("Catnip").position;
+		int k = System.Array.FindIndex(Track, t => Mathf.Abs(t.x - nip.x) + Mathf.Abs(t.z - nip.z) < 0.01f);
+		Along(k - 1, k - 1);
+		Do("hold up 3");
+		See("[HelpOverlay06]");
+		Do("wait 2.1", "key space");
+		NotSee("[HelpOverlay06]");
+		Assert.Equal(1, Time.timeScale);
 	}
 
 	[Fact] // 12
@@ -222,6 +236,14 @@ public class RaceTests : Play
 		Do("wait 1.5");
 		See("Label 169,370,150,64 \"Ginger\"");
 		Assert.Equal(1, Time.timeScale);
+		Vector3 at = Cat.transform.position;
+		Do("hold up 2", "wait 36");
+		Assert.True(Vector3.Distance(at, Cat.transform.position) < 0.01f);
+		See("Label 169,370,150,64 \"Ginger\"");
+		Assert.Equal(3, _Main.catLives[0]);
+		Challenge(0);
+		Do("hold up 1");
+		Assert.True(Cat.transform.position.x > -0.8f);
 	}
 
 	[Fact] // 17

@@ -320,16 +320,14 @@ public static class Scenes
 
 	static readonly Obj[] level01 = {
 		new Obj("Ground", 0, -0.5f, 0, 0, 0, 0, 60, 1, 40),
-		new Obj("Wall", 0, 0.5f, 0, 0, 0, 0, 32, 1, 12),
-		new Obj("Wall", 0, 0.5f, 14.5f, 0, 0, 0, 50, 1, 1),
-		new Obj("Wall", 0, 0.5f, -14.5f, 0, 0, 0, 50, 1, 1),
-		new Obj("Wall", 24.5f, 0.5f, 0, 0, 0, 0, 1, 1, 28),
-		new Obj("Wall", -24.5f, 0.5f, 0, 0, 0, 0, 1, 1, 28),
-		new Obj("Wall", 0, 0.5f, -7.45f, 0, 0, 0, 0.6f, 1, 2.9f),
-		new Obj("Wall", 0, 0.5f, -12.55f, 0, 0, 0, 0.6f, 1, 2.9f),
+		new Obj("Wall", 0, 3, 0, 0, 0, 0, 32, 6, 12),
+		new Obj("Wall", 0, 3, 14.5f, 0, 0, 0, 50, 6, 1),
+		new Obj("Wall", 0, 3, -14.5f, 0, 0, 0, 50, 6, 1),
+		new Obj("Wall", 24.5f, 3, 0, 0, 0, 0, 1, 6, 28),
+		new Obj("Wall", -24.5f, 3, 0, 0, 0, 0, 1, 6, 28),
 		new Obj("Rock", 23, 0.4f, -13, 0, 30, 0, 1.2f, 0.8f, 1.2f),
 		new Obj("Rock", -23, 0.4f, 13, 0, 75, 0, 1.2f, 0.8f, 1.2f),
-		new Obj("Start", 0, 0, -10, 0, 90, 0, 2.2f, 0.04f, 0.6f),
+		new Obj("Start", 0, 0, -10, 0, 90, 0, 8, 0.04f, 0.6f),
 		new Obj("BoostPad", 20, 0, 0, 0, 0, 0, 3, 0.04f, 2),
 		new Obj("BoostPad", 0, 0, 10, 0, 270, 0, 3, 0.04f, 2),
 		new Obj("Decal01Forward", 12, 0.01f, -10, 0, 90, 0, 1.5f, 0.01f, 1.5f),
@@ -338,10 +336,10 @@ public static class Scenes
 		new Obj("Decal02Reverse", 12, 0.01f, 10, 0, 90, 0, 1.5f, 0.01f, 1.5f),
 	};
 
-	// Position and size, in driving order. c01 is on the start pad, where two walls narrow the
-	// track to the pad's width; its radius (0.6 of its size) holds neither start spot.
+	// Position and size, in driving order. c01 is on the start pad, which is as wide as the track
+	// so that a cat can pass cats stopped on it; its radius (0.6 of its size) spans the track too.
 	static readonly float[][] level01Checkpoints = {
-		new float[] { 0, 0, -10, 2 }, new float[] { 20, 0, 0, 8 }, new float[] { 0, 0, 10, 8 }, new float[] { -20, 0, 0, 8 }
+		new float[] { 0, 0, -10, 8 }, new float[] { 20, 0, 0, 8 }, new float[] { 0, 0, 10, 8 }, new float[] { -20, 0, 0, 8 }
 	};
 
 	static readonly Vector3[] level01Money = {

@@ -12,7 +12,7 @@ public class RaceTests : Play
 		Strip(5);
 		Tap(108, 80, 172, 180);
 		Do("wait 1.5");
-		Assert.Equal(7, Obj("LevelBuilder").Cast<Transform>().Count(t => t.name == "Wall"));
+		Assert.Equal(5, Obj("LevelBuilder").Cast<Transform>().Count(t => t.name == "Wall"));
 		Assert.Equal(2, GameObject.FindGameObjectsWithTag("Boost").Length);
 		Assert.Equal(new Vector3(0, 0, -10), GameObject.FindGameObjectsWithTag("Start")[0].transform.position);
 		See("\"Time Trial: Complete a single lap under the qualifying time of 00:36\"");
@@ -133,6 +133,15 @@ public class RaceTests : Play
 		Assert.Equal(270, Cat.transform.eulerAngles.y, 1);
 		Do("wait 5");
 		Assert.All(Object.FindObjectsOfType(typeof(OpponentControl)), o => Assert.True(((OpponentControl)o).transform.position.x < 0));
+		foreach (OpponentControl o in Object.FindObjectsOfType(typeof(OpponentControl)))
+			for (int lap = 0; lap < 3; lap++) o.NextLap();
+		Cat.NextLap();
+		Cat.NextLap();
+		Checkpoints(3, 2, 1);
+		Place(3, -12.5f, 270);
+		Do("hold up 2", "wait 3.5");
+		See("\"POSITION: 6th\"");
+		See("\"Beaten! Use the weapons to gain an advantage in the races.\"");
 	}
 
 	[Fact] // 14
@@ -177,14 +186,19 @@ public class RaceTests : Play
 		Do("wait 0.04");
 		Assert.Equal(Cat.transform, weapon.transform.root);
 		Transform tv = Obj("Main Camera/WeaponTV");
-		Transform rival = Obj("Opp4");
-		Place(rival.position.x - 2.5f, rival.position.z);
+		Transform rival = Obj(kind == 2 ? "Opp1" : "Opp4");
+		if (kind == 2) Place(rival.position.x + 1, -7, 180);
+		else Place(rival.position.x - 2.5f, rival.position.z);
 		Input.SetKey("x", true);
 		Do("wait 0.3");
 		if (kind == 2)
 		{
-			Assert.True(Obj("LaserSpot(Clone)").position.y > -1);
-			Do("wait 3");
+			Vector3 spot = Obj("LaserSpot(Clone)").position;
+			Assert.Equal(-13.95f, spot.z, 2);
+			Do("wait 1");
+			Assert.True(Vector3.Distance(spot, rival.position + Vector3.up * (spot.y - rival.position.y)) < 1);
+			Assert.True(tv.localPosition.y > -1);
+			Do("wait 2");
 		}
 		Input.SetKey("x", false);
 		Do("wait 0.6");

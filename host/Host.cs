@@ -21,10 +21,12 @@ public static class Host
 		public int Seed = 1;
 		public string Scene = "Splash";
 		public bool Editor;
+		/// <summary>Ticks MenuGUI.cheatActive on the Game scene's MenuGUI.</summary>
+		public bool Cheat;
 	}
 
 	public const string Usage =
-		"usage: Host [--data DIR] [--prefs FILE] [--seed N] [--scene NAME] [--editor]\n" +
+		"usage: Host [--data DIR] [--prefs FILE] [--seed N] [--scene NAME] [--editor] [--cheat]\n" +
 		"commands (one a line on standard input): wait SECONDS | click X Y | move X Y | down X Y | up |\n" +
 		"  key NAME | hold NAME... SECONDS | type TEXT   (X Y: GUI pixels of the 800x400 screen, origin top left)";
 
@@ -53,6 +55,7 @@ public static class Host
 					break;
 				case "--scene": o.Scene = value(); break;
 				case "--editor": o.Editor = true; break;
+				case "--cheat": o.Cheat = true; break;
 				default: throw new ArgumentException("unknown option: " + a);
 			}
 		}
@@ -84,6 +87,7 @@ public static class Host
 		Screen.height = 400;
 		Application.dataPath = Path.GetFullPath(o.DataPath ?? FindDataPath()).TrimEnd('/', '\\');
 		Application.isEditor = o.Editor;
+		Scenes.Cheat = o.Cheat;
 		PlayerPrefs.UseFile(o.PrefsFile == null ? null : Path.GetFullPath(o.PrefsFile));
 		UnityEngine.Random.InitState(o.Seed);
 		Time.timeScale = 1;

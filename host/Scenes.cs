@@ -7,6 +7,9 @@ using UnityEngine;
 
 public static class Scenes
 {
+	/// <summary>The tick on the Game scene's MenuGUI.cheatActive (the host's --cheat).</summary>
+	public static bool Cheat;
+
 	public static void Register()
 	{
 		Engine.RegisterScene("Splash", BuildSplash);
@@ -223,6 +226,7 @@ public static class Scenes
 		MenuGUI menu = Get<MenuGUI>(menuObj);
 		Sound(menuObj, Art.Clip("Click", 0.3f));
 		menu.guiSkin = Art.Skin();
+		menu.cheatActive = Cheat;
 		// 0 normal, 1 highlighted, 2 the help arrows' normal.
 		menu.guiMaterials = new[] { Art.Mat("MenuSprite"), Art.Mat("MenuSpriteOver"), Art.Mat("MenuArrow") };
 		menu.helpImages = Art.Texs("HelpPage", 5, 512, 256);

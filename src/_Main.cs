@@ -4,9 +4,9 @@ using UnityScript.Lang;
 // The game's data and its saves. The object named "_Main" in the Splash scene is kept across
 // loads and loads everything from PlayerPrefs in Awake (a first run gets a new team). The Game
 // scene holds another copy under another name so that it can run on its own (level creator,
-// level tests); that copy stays idle when "_Main" exists, and otherwise loads the same data
-// without writing anything back. Everything the game changes is saved at once, so quitting and
-// starting again continues the same team and day.
+// level tests); that copy stays idle when "_Main" exists, and otherwise loads and saves the same
+// data. Everything the game changes is saved at once, so quitting and starting again continues
+// the same team and day.
 [System.Serializable] public class _Main : MonoBehaviour {
 
 	// Clips set in the scene; Awake hands them to the statics that the menu and race music use.
@@ -129,13 +129,14 @@ using UnityScript.Lang;
 			// scene starts, which is where the day is checked (the test-day cheat reloads Splash).
 			// A copy already kept from an earlier Splash stays; this newer one goes.
 			SetClips();
-			LoadUser(true);
+			LoadUser();
 			if (other != null) Destroy(gameObject);
 			else DontDestroyOnLoad(gameObject);
 		}else if (other == null){
-			// The Game scene's copy running on its own: the saved data, nothing written back.
+			// The Game scene's copy running on its own: the same data, saved the same way, so
+			// that a later start from the Splash scene continues what was played here.
 			SetClips();
-			LoadUser(false);
+			LoadUser();
 		}
 	}
 
@@ -157,21 +158,19 @@ using UnityScript.Lang;
 	//================================================
 	// Fills the statics from PlayerPrefs; a first run (no saved team) gets a new team, help,
 	// options and difficulty. Then the day: a day other than the saved one clears the challenges
-	// and the cash won. save false keeps all of it in memory only.
-	private static void LoadUser(bool save){
+	// and the cash won.
+	private static void LoadUser(){
 		if (!PlayerPrefs.HasKey("teamName")){
 			SetUserDefaults();
 			help = new int[]{1, 1, 1, 1, 1, 1, 1, 1, 1, 1};
 			options = new int[]{1, 1, 1, 1};
 			challenges = new int[]{0, 0, 0, 0};
 			difficulty = difficulty2 = 1;
-			if (save){
-				SaveUser();
-				SaveIntArray("help", help);
-				SaveIntArray("options", options);
-				SaveIntArray("challenges", challenges);
-				SaveDifficulty();
-			}
+			SaveUser();
+			SaveIntArray("help", help);
+			SaveIntArray("options", options);
+			SaveIntArray("challenges", challenges);
+			SaveDifficulty();
 		}else{
 			teamName = PlayerPrefs.GetString("teamName");
 			cash = PlayerPrefs.GetInt("cash");
@@ -196,11 +195,9 @@ using UnityScript.Lang;
 		if (!PlayerPrefs.HasKey("day") || PlayerPrefs.GetInt("day") != day){
 			challenges = new int[]{0, 0, 0, 0};
 			cashWon = false;
-			if (save){
-				PlayerPrefs.SetInt("day", day);
-				SaveIntArray("challenges", challenges);
-				PlayerPrefs.SetInt("cashWon", 0);
-			}
+			PlayerPrefs.SetInt("day", day);
+			SaveIntArray("challenges", challenges);
+			PlayerPrefs.SetInt("cashWon", 0);
 		}
 		catOfTheDay = Mod(day, catTypes);
 		
@@ -208,10 +205,10 @@ using UnityScript.Lang;
 		int firstCat = System.Array.FindIndex(cats, c => c >= 0);
 		if (firstCat < 0){
 			SetSlot(catActive, Mod(catOfTheDay + 3, catTypes));
-			if (save) SaveSlot(catActive);
+			SaveSlot(catActive);
 		}else if (cats[catActive] < 0){
 			catActive = firstCat;
-			if (save) PlayerPrefs.SetInt("catActive", catActive);
+			PlayerPrefs.SetInt("catActive", catActive);
 		}
 		CreateSkins();
 	}

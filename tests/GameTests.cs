@@ -9,7 +9,7 @@ public class GameTests : Play
 	[Fact] // 18
 	public void SavesCarryTheTeamCashAndDifficultyIntoTheNextRun()
 	{
-		ToGame();
+		Start();
 		Assert.Equal("Crazy Cats", PlayerPrefs.GetString("teamName"));
 		Strip(0);
 		Tap(365, 275, 417, 315);

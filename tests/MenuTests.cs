@@ -192,8 +192,11 @@ public class MenuTests : Play
 	public void CheatPanelSetsATestDayFillsAndResetsTheTeamAndEasesTheWin()
 	{
 		Start();
-		Get<MenuGUI>().cheatActive = true;
-		Do("click 10 10");
+		Do("click 17 12");
+		NotSee("\"Close\"");
+		Engine.Reset();
+		Start(cheat: true);
+		Do("click 17 12");
 		See("Button 20,140,100,20 \"Close\"");
 		Do("click 60 90");
 		Strip(0);

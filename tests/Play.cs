@@ -37,9 +37,9 @@ public abstract class Play : IDisposable
 	protected string Level => File.ReadAllText(Dir + "/levels/level01.txt");
 
 	/// <summary>Starts the host on a scene; the Game scene gets its menu up (3 s), with help overlays off unless asked.</summary>
-	protected void Start(string scene = "Game", bool help = false, bool editor = false, float wait = 3)
+	protected void Start(string scene = "Game", bool help = false, bool editor = false, float wait = 3, bool cheat = false)
 	{
-		Check(Host.Start(new Host.Options { DataPath = Dir, PrefsFile = Dir + "/p.prefs", Scene = scene, Editor = editor }));
+		Check(Host.Start(new Host.Options { DataPath = Dir, PrefsFile = Dir + "/p.prefs", Scene = scene, Editor = editor, Cheat = cheat }));
 		if (!help) _Main.help = new int[10];
 		if (scene == "Game") Do(F($"wait {wait}"));
 	}

@@ -46,7 +46,7 @@ public class BirdControl : MonoBehaviour {
             // Within 1 unit the flight stops; the bob below still runs while idle.
             if(distance < 1)
                 flying = false;
-            else if( distance < 3 && speed < 5 )
+            else if( distance < 3 && speed > 5 )
                 speed *= 0.9f;
         }
         

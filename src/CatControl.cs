@@ -596,11 +596,11 @@ public class CatControl : MonoBehaviour {
 			if (_Main.help[6] > 0) hud.SetHelpOverlay(6);
 			else hud.SetHelpOverlay(1);
 			// The next catnip appears 6 to 11 points ahead, wrapping; a missed one moves 4 to 7
-			// ahead once the cat is two points past it.
+			// ahead once the cat is two points past it (not when it wrapped to the next lap).
 			catnipTrackPoint = (trackIndex + UnityEngine.Random.Range(6, 12)) % trackArray.length;
 			UpdateCatnipIcon();
 		} else {
-			if (trackIndex > catnipTrackPoint + 2) {
+			if (trackIndex > catnipTrackPoint + 2 && trackIndex - catnipTrackPoint < trackArray.length / 2) {
 				catnipTrackPoint = (trackIndex + UnityEngine.Random.Range(4, 8)) % trackArray.length;
 				UpdateCatnipIcon();
 			}
@@ -730,6 +730,7 @@ public class CatControl : MonoBehaviour {
 			transform.LookAt(npos);
 		}
 		speed = 0;
+		nipping = false;
 		SetBoost(false);
 		PlayAnim("Wait", 0, 1f);
 		hud.SetFade(-1);

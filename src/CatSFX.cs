@@ -60,8 +60,10 @@ public virtual void SetData (float speed, string anim, float animSpeed, float sk
 	if (muted)  
 		return;
 
-	if (!GameControl.sfxOn)
+	if (!GameControl.sfxOn)  {
 		SetMute (true);
+		return;
+	}
 
 	if (isPlayer)  {
 		if (anim == "Wait" || anim == "Walk")

@@ -185,7 +185,7 @@ public virtual void SetSpriteState ()  {
 		for (var i = 0; i < 5 ; i++)  {
 			var index = GetClothes(i) - 1;
 			var bought = (int)cat[index];
-			var state = -1;
+			var state = 0;
 			
 			if (bought > 0)
 				state = 1;

@@ -65,7 +65,7 @@ public class HologramWeapon : MonoBehaviour
 				this.timer = 3f;
 				this.state = 2;
 			}
-			if (GameControl.sfxOn)
+			if (GameControl.sfxOn && !base.audio.isPlaying)
 			{
 				base.audio.Play();
 			}

@@ -77,19 +77,18 @@ public class LevelBuilder : MonoBehaviour
 			{
 				yield break;
 			}
-			// Lines are split only on newline, so a carriage return stays on each line; a
-			// terminator line written as "finish" plus a carriage return never matches and reading
-			// runs to the end of the array.
-			UnityScript.Lang.Array all = www.text.Split('\n');
+			// Carriage returns are dropped, so a file with Windows line endings reads the same.
+			UnityScript.Lang.Array all = www.text.Replace("\r", "").Split('\n');
 			string text = (string)all[0];
 			int count = 0;
-			// Stops at the "finish" line; lines after it are never stored.
+			// Stops at the "finish" line, or at the end of a file without one; lines after it are
+			// never stored.
 			while (text != "finish" && text != null)
 			{
 				UnityScript.Lang.Array sc = text.Split(',');
 				loadedObjects.Push(sc);
 				count++;
-				text = (string)all[count];
+				text = count < all.length ? (string)all[count] : null;
 			}
 		}
 		else

@@ -472,6 +472,8 @@ public class LevelCreator : MonoBehaviour
 	public virtual void EndTrack()
 	{
 		SaveLevel();
+		// The markers are named by track index, so they go with the track they were made for.
+		foreach (GameObject m in GameObject.FindGameObjectsWithTag("Marker")) UnityEngine.Object.Destroy(m);
 		// Only modify mode changed the camera, so only that mode restores it.
 		if (state == 3)
 		{

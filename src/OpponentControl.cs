@@ -342,10 +342,12 @@ public class OpponentControl : MonoBehaviour
 				rotTarget		= Quaternion.LookRotation(dir, Vector3.up);
 				
 				// Yaw difference to the target, folded into -180..180 so the steer goes the short
-				// way round; only values above 180 need folding because eulerAngles.y is 0..360.
+				// way round; both yaws are 0..360, so the difference is folded from either side.
 				turn			= rotTarget.eulerAngles.y - transform.eulerAngles.y;
 				if(turn > 180)
 					turn		-= 360;
+				else if(turn < -180)
+					turn		+= 360;
 				turn			= Mathf.Clamp(turn, -turnMax, turnMax);
 
 				transform.rotation	= Quaternion.Slerp(transform.rotation, rotTarget, Time.deltaTime * turnFactor);

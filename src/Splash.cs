@@ -44,7 +44,8 @@ public class Splash : MonoBehaviour
     }
 
     /// <summary>
-    /// f = 2 draws the overlay fully opaque, -1 fades it out, and any other value fades it in.
+    /// f = 2 draws the overlay fully opaque, -1 fades it out, 0 leaves it off (as a finished fade-out
+    /// does), and any other value fades it in.
     /// </summary>
     public virtual void SetFade(int f)
     {
@@ -58,7 +59,7 @@ public class Splash : MonoBehaviour
         {
             GUI.DrawTexture(new Rect(0, 0, 800, 600), fadeImage, ScaleMode.StretchToFill);
         }
-        else
+        else if (fadeMode != 0)
         {
             // Clamping to 0..1 makes each fade last one second whatever the frame rate.
             fadeTime = Mathf.Clamp01(fadeTime + Time.deltaTime);

@@ -76,6 +76,9 @@ public class GameTests : Play
 		string[] saved = Level.Split('\n').SkipWhile(l => l != "Track").ToArray()[4].Split(',');
 		Assert.Equal("1", saved[3]);
 		Assert.True(Math.Abs(float.Parse(saved[0], System.Globalization.CultureInfo.InvariantCulture) - at.x) > 0.5f);
+		Do("click 70 60", "key b", "wait 0.1", "key b", "click 730 30", "click 70 90", "wait 0.5");
+		int points = Level.Split('\n').SkipWhile(l => l != "Track").Count() - 2;
+		Assert.Equal(Enumerable.Range(1, points).Select(i => "m0" + i), GameObject.FindGameObjectsWithTag("Marker").Select(m => m.name).OrderBy(n => n));
 		string[] modes = { "Time Trial", "Race", "Race Reverse", "Money", "Test AI", "Test AI Reverse" };
 		for (int i = 0; i < modes.Length; i++)
 		{

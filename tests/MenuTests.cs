@@ -124,6 +124,7 @@ public class MenuTests : Play
 		Do("click 200 237");
 		See("\"PURCHASED\"");
 		See("Label 200,250,32,32 [Tick]");
+		See("Label 310,250,32,32 [Padlock]");
 		Tap(65, 117, 80, 152);
 		Do("wait 0.5", "click 200 237");
 		See("\"Golden Suit\\nSpeed +10%, Boost +10%\"");

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -8,6 +9,7 @@ public class RaceTests : Play
 	[Fact] // 10
 	public void RaceStartBuildsTheLevelShowsTheChallengeAndCountsDown()
 	{
+		File.WriteAllText(Dir + "/levels/level01.txt", Level.Replace("\n", "\r\n"));
 		Start();
 		Strip(5);
 		Tap(108, 80, 172, 180);

@@ -178,6 +178,20 @@ public class RuleTests : Play
 	}
 
 	[Fact]
+	public void AnAICatSteersTheShortWayAcrossNorth()
+	{
+		Start();
+		_Main.challenges[0] = 1;
+		Challenge(1);
+		Do("wait 1");
+		var rival = C<OpponentControl>(Obj("Opp3").gameObject);
+		rival.SetPosition(new Vector3(19, 0, -10), Quaternion.Euler(0, 358, 0));
+		rival.NextTrackpoint(10);
+		Do("wait 0.1");
+		Assert.True(rival.GetBank() < 1, "bank " + rival.GetBank());
+	}
+
+	[Fact]
 	public void ResultsOfferTheNextUnbeatenChallengeAndRacesUnlock()
 	{
 		Start();

@@ -205,7 +205,7 @@ public class LevelCreator : MonoBehaviour
 			{
 				// markerMoveType is set when a marker is picked, so this box shows only while a
 				// marker is held.
-				string text = (string)global::Boo.Lang.Runtime.RuntimeServices.op_Addition((string)global::Boo.Lang.Runtime.RuntimeServices.op_Addition("Marker Type: ", markerMoveType), "\nPress 0, 1 or 2 to set marker type:\n0 = normal, 1 = jump forward, 2 = jump reverse");
+				string text = global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("Marker Type: ", markerMoveType), "\nPress 0, 1 or 2 to set marker type:\n0 = normal, 1 = jump forward, 2 = jump reverse");
 				GUI.Box(new Rect(250f, 20f, 320f, 55f), text);
 			}
 		}
@@ -219,125 +219,123 @@ public class LevelCreator : MonoBehaviour
 
 	public virtual void LoadLevel()
 	{
-		LevelCreator levelCreator = this;
-		object obj = FileIO.LoadTextFile((string)global::Boo.Lang.Runtime.RuntimeServices.op_Addition(Application.loadedLevelName, ".txt"), "/Levels/", true);
-		if (!(obj is global::UnityScript.Lang.Array))
+		object loaded = FileIO.LoadTextFile(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(Application.loadedLevelName, ".txt"), "/Levels/", true);
+		if (!(loaded is global::UnityScript.Lang.Array))
 		{
-			obj = global::Boo.Lang.Runtime.RuntimeServices.Coerce(obj, typeof(global::UnityScript.Lang.Array));
+			loaded = global::Boo.Lang.Runtime.RuntimeServices.Coerce(loaded, typeof(global::UnityScript.Lang.Array));
 		}
-		levelCreator.fileArray = (global::UnityScript.Lang.Array)obj;
+		fileArray = (global::UnityScript.Lang.Array)loaded;
 		trackArray = new global::UnityScript.Lang.Array("Track");
-		bool flag = false;
+		bool inTrack = false;
 		for (int i = 0; i < fileArray.length; i = checked(i + 1))
 		{
-			object obj2 = fileArray[i];
-			if (!(obj2 is global::UnityScript.Lang.Array))
+			object lineValue = fileArray[i];
+			if (!(lineValue is global::UnityScript.Lang.Array))
 			{
-				obj2 = global::Boo.Lang.Runtime.RuntimeServices.Coerce(obj2, typeof(global::UnityScript.Lang.Array));
+				lineValue = global::Boo.Lang.Runtime.RuntimeServices.Coerce(lineValue, typeof(global::UnityScript.Lang.Array));
 			}
-			global::UnityScript.Lang.Array array = (global::UnityScript.Lang.Array)obj2;
-			object obj3 = array[0];
-			if (!(obj3 is string))
+			global::UnityScript.Lang.Array line = (global::UnityScript.Lang.Array)lineValue;
+			object firstValue = line[0];
+			if (!(firstValue is string))
 			{
-				obj3 = global::Boo.Lang.Runtime.RuntimeServices.Coerce(obj3, typeof(string));
+				firstValue = global::Boo.Lang.Runtime.RuntimeServices.Coerce(firstValue, typeof(string));
 			}
-			string text = (string)obj3;
+			string text = (string)firstValue;
 			if (text == "Track")
 			{
-				flag = true;
+				inTrack = true;
 			}
-			else if (flag)
+			else if (inTrack)
 			{
-				trackArray.Push(array);
+				trackArray.Push(line);
 			}
 		}
 	}
 
 	public virtual void CreateLevel()
 	{
-		global::UnityScript.Lang.Array array = null;
-		global::UnityScript.Lang.Array array2 = null;
+		global::UnityScript.Lang.Array found = null;
+		global::UnityScript.Lang.Array row = null;
 		checkpointArray = new global::UnityScript.Lang.Array("Checkpoints");
-		array = (global::UnityScript.Lang.Array)GameObject.FindGameObjectsWithTag("Checkpoint");
-		int length = array.length;
+		found = (global::UnityScript.Lang.Array)GameObject.FindGameObjectsWithTag("Checkpoint");
+		int length = found.length;
 		checked
 		{
 			// Checkpoints are looked up by name c01, c02 ... up to the tagged count, so they must
 			// be numbered without gaps; a missing name makes Find return null and throws here.
 			for (int i = 1; i <= length; i++)
 			{
-				Transform transform = GameObject.Find((string)global::Boo.Lang.Runtime.RuntimeServices.op_Addition("c", i.ToString("d2"))).transform;
+				Transform checkpoint = GameObject.Find(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("c", i.ToString("d2"))).transform;
 				// Saved as x, y, z and the checkpoint's x scale, which is taken as its size.
-				checkpointArray.Push(new global::UnityScript.Lang.Array(new object[4] { transform.position.x, transform.position.y, transform.position.z, transform.localScale.x }));
+				checkpointArray.Push(new global::UnityScript.Lang.Array(new object[4] { checkpoint.position.x, checkpoint.position.y, checkpoint.position.z, checkpoint.localScale.x }));
 			}
 			moneyArray = new global::UnityScript.Lang.Array("Money");
-			array = (global::UnityScript.Lang.Array)GameObject.FindGameObjectsWithTag("Money");
-			IEnumerator enumerator = global::UnityScript.Lang.UnityRuntimeServices.GetEnumerator(array);
-			while (enumerator.MoveNext())
+			found = (global::UnityScript.Lang.Array)GameObject.FindGameObjectsWithTag("Money");
+			IEnumerator moneyEnumerator = global::UnityScript.Lang.UnityRuntimeServices.GetEnumerator(found);
+			while (moneyEnumerator.MoveNext())
 			{
-				object current = enumerator.Current;
-				object obj = global::UnityScript.Lang.UnityRuntimeServices.GetProperty(current, "transform");
-				if (!(obj is Transform))
+				object money = moneyEnumerator.Current;
+				object moneyValue = global::UnityScript.Lang.UnityRuntimeServices.GetProperty(money, "transform");
+				if (!(moneyValue is Transform))
 				{
-					obj = global::Boo.Lang.Runtime.RuntimeServices.Coerce(obj, typeof(Transform));
+					moneyValue = global::Boo.Lang.Runtime.RuntimeServices.Coerce(moneyValue, typeof(Transform));
 				}
-				Transform transform2 = (Transform)obj;
-				global::UnityScript.Lang.UnityRuntimeServices.Update(enumerator, current);
-				moneyArray.Push(new global::UnityScript.Lang.Array(new object[3] { transform2.position.x, transform2.position.y, transform2.position.z }));
+				Transform moneyTransform = (Transform)moneyValue;
+				global::UnityScript.Lang.UnityRuntimeServices.Update(moneyEnumerator, money);
+				moneyArray.Push(new global::UnityScript.Lang.Array(new object[3] { moneyTransform.position.x, moneyTransform.position.y, moneyTransform.position.z }));
 			}
 			levelArray = new global::UnityScript.Lang.Array();
-			array = (global::UnityScript.Lang.Array)UnityEngine.Object.FindObjectsOfType(typeof(GameObject));
-			IEnumerator enumerator2 = global::UnityScript.Lang.UnityRuntimeServices.GetEnumerator(array);
-			while (enumerator2.MoveNext())
+			found = (global::UnityScript.Lang.Array)UnityEngine.Object.FindObjectsOfType(typeof(GameObject));
+			IEnumerator objectEnumerator = global::UnityScript.Lang.UnityRuntimeServices.GetEnumerator(found);
+			while (objectEnumerator.MoveNext())
 			{
-				object current2 = enumerator2.Current;
-				object obj2 = global::UnityScript.Lang.UnityRuntimeServices.GetProperty(current2, "transform");
-				if (!(obj2 is Transform))
+				object sceneObject = objectEnumerator.Current;
+				object transformValue = global::UnityScript.Lang.UnityRuntimeServices.GetProperty(sceneObject, "transform");
+				if (!(transformValue is Transform))
 				{
-					obj2 = global::Boo.Lang.Runtime.RuntimeServices.Coerce(obj2, typeof(Transform));
+					transformValue = global::Boo.Lang.Runtime.RuntimeServices.Coerce(transformValue, typeof(Transform));
 				}
-				Transform transform3 = (Transform)obj2;
-				global::UnityScript.Lang.UnityRuntimeServices.Update(enumerator2, current2);
+				Transform objectTransform = (Transform)transformValue;
+				global::UnityScript.Lang.UnityRuntimeServices.Update(objectEnumerator, sceneObject);
 				// The "Start" position is taken before the IsObjectOK filter, so it is kept even
 				// when the Start object itself is not saved.
-				if (global::Boo.Lang.Runtime.RuntimeServices.EqualityOperator(global::UnityScript.Lang.UnityRuntimeServices.GetProperty(current2, "name"), "Start"))
+				if (global::Boo.Lang.Runtime.RuntimeServices.EqualityOperator(global::UnityScript.Lang.UnityRuntimeServices.GetProperty(sceneObject, "name"), "Start"))
 				{
-					startPos = transform3.position;
-					startRot = transform3.rotation;
+					startPos = objectTransform.position;
+					startRot = objectTransform.rotation;
 				}
-				LevelCreator levelCreator = this;
-				object obj3 = current2;
-				if (!(current2 is GameObject))
+				object gameObjectValue = sceneObject;
+				if (!(sceneObject is GameObject))
 				{
-					obj3 = global::Boo.Lang.Runtime.RuntimeServices.Coerce(obj3, typeof(GameObject));
+					gameObjectValue = global::Boo.Lang.Runtime.RuntimeServices.Coerce(gameObjectValue, typeof(GameObject));
 				}
-				if (!levelCreator.IsObjectOK((GameObject)obj3))
+				if (!IsObjectOK((GameObject)gameObjectValue))
 				{
 					continue;
 				}
 				// Unparents the object so the saved world position, rotation and scale stay valid
 				// after the root is destroyed; local scale then equals world scale.
-				if (transform3.parent != null)
+				if (objectTransform.parent != null)
 				{
-					transform3.parent = null;
+					objectTransform.parent = null;
 				}
 				// Every row has ten fields so the file keeps a fixed width: point lights store
 				// colour, range and intensity where other objects store rotation and scale.
-				if (global::Boo.Lang.Runtime.RuntimeServices.EqualityOperator(global::UnityScript.Lang.UnityRuntimeServices.GetProperty(current2, "name"), "Point light"))
+				if (global::Boo.Lang.Runtime.RuntimeServices.EqualityOperator(global::UnityScript.Lang.UnityRuntimeServices.GetProperty(sceneObject, "name"), "Point light"))
 				{
-					object obj4 = global::UnityScript.Lang.UnityRuntimeServices.Invoke(current2, "GetComponent", new object[1] { typeof(Light) }, typeof(MonoBehaviour));
-					if (!(obj4 is Light))
+					object lightValue = global::UnityScript.Lang.UnityRuntimeServices.Invoke(sceneObject, "GetComponent", new object[1] { typeof(Light) }, typeof(MonoBehaviour));
+					if (!(lightValue is Light))
 					{
-						obj4 = global::Boo.Lang.Runtime.RuntimeServices.Coerce(obj4, typeof(Light));
+						lightValue = global::Boo.Lang.Runtime.RuntimeServices.Coerce(lightValue, typeof(Light));
 					}
-					Light light = (Light)obj4;
-					global::UnityScript.Lang.UnityRuntimeServices.Update(enumerator2, current2);
-					array2 = new global::UnityScript.Lang.Array(new object[10]
+					Light light = (Light)lightValue;
+					global::UnityScript.Lang.UnityRuntimeServices.Update(objectEnumerator, sceneObject);
+					row = new global::UnityScript.Lang.Array(new object[10]
 					{
-						global::UnityScript.Lang.UnityRuntimeServices.GetProperty(current2, "name"),
-						transform3.position.x,
-						transform3.position.y,
-						transform3.position.z,
+						global::UnityScript.Lang.UnityRuntimeServices.GetProperty(sceneObject, "name"),
+						objectTransform.position.x,
+						objectTransform.position.y,
+						objectTransform.position.z,
 						light.color.r,
 						light.color.g,
 						light.color.b,
@@ -345,42 +343,42 @@ public class LevelCreator : MonoBehaviour
 						light.range,
 						light.intensity
 					});
-					global::UnityScript.Lang.UnityRuntimeServices.Update(enumerator2, current2);
+					global::UnityScript.Lang.UnityRuntimeServices.Update(objectEnumerator, sceneObject);
 				}
 				else
 				{
-					array2 = new global::UnityScript.Lang.Array(new object[10]
+					row = new global::UnityScript.Lang.Array(new object[10]
 					{
-						global::UnityScript.Lang.UnityRuntimeServices.GetProperty(current2, "name"),
-						transform3.position.x,
-						transform3.position.y,
-						transform3.position.z,
-						transform3.eulerAngles.x,
-						transform3.eulerAngles.y,
-						transform3.eulerAngles.z,
-						transform3.localScale.x,
-						transform3.localScale.y,
-						transform3.localScale.z
+						global::UnityScript.Lang.UnityRuntimeServices.GetProperty(sceneObject, "name"),
+						objectTransform.position.x,
+						objectTransform.position.y,
+						objectTransform.position.z,
+						objectTransform.eulerAngles.x,
+						objectTransform.eulerAngles.y,
+						objectTransform.eulerAngles.z,
+						objectTransform.localScale.x,
+						objectTransform.localScale.y,
+						objectTransform.localScale.z
 					});
-					global::UnityScript.Lang.UnityRuntimeServices.Update(enumerator2, current2);
+					global::UnityScript.Lang.UnityRuntimeServices.Update(objectEnumerator, sceneObject);
 				}
-				levelArray.Push(array2);
+				levelArray.Push(row);
 			}
 			// Uses the full object list, not only the saved objects, so filtered objects are
 			// destroyed as well.
-			IEnumerator enumerator3 = global::UnityScript.Lang.UnityRuntimeServices.GetEnumerator(array);
-			while (enumerator3.MoveNext())
+			IEnumerator destroyEnumerator = global::UnityScript.Lang.UnityRuntimeServices.GetEnumerator(found);
+			while (destroyEnumerator.MoveNext())
 			{
-				object current3 = enumerator3.Current;
-				if (!global::Boo.Lang.Runtime.RuntimeServices.EqualityOperator(current3, ((Component)this).gameObject))
+				object leftover = destroyEnumerator.Current;
+				if (!global::Boo.Lang.Runtime.RuntimeServices.EqualityOperator(leftover, gameObject))
 				{
-					object obj5 = current3;
-					if (!(current3 is UnityEngine.Object))
+					object leftoverValue = leftover;
+					if (!(leftover is UnityEngine.Object))
 					{
-						obj5 = global::Boo.Lang.Runtime.RuntimeServices.Coerce(obj5, typeof(UnityEngine.Object));
+						leftoverValue = global::Boo.Lang.Runtime.RuntimeServices.Coerce(leftoverValue, typeof(UnityEngine.Object));
 					}
-					UnityEngine.Object.Destroy((UnityEngine.Object)obj5);
-					global::UnityScript.Lang.UnityRuntimeServices.Update(enumerator3, current3);
+					UnityEngine.Object.Destroy((UnityEngine.Object)leftoverValue);
+					global::UnityScript.Lang.UnityRuntimeServices.Update(destroyEnumerator, leftover);
 				}
 			}
 		}
@@ -409,8 +407,8 @@ public class LevelCreator : MonoBehaviour
 				}
 				else
 				{
-					Transform transform = go.transform;
-					result = ((!(transform.root == ((Component)this).transform) && !(transform.root == cpRoot) && !(transform.root == moneyRoot)) ? 1 : 0);
+					Transform goTransform = go.transform;
+					result = ((!(goTransform.root == transform) && !(goTransform.root == cpRoot) && !(goTransform.root == moneyRoot)) ? 1 : 0);
 				}
 			}
 			return result != 0;
@@ -422,43 +420,43 @@ public class LevelCreator : MonoBehaviour
 		checked
 		{
 			// An empty list means nothing is missing; otherwise the names are shown on one line.
-			missingText = ((arr.length == 0) ? "Level created successfully" : ((string)global::Boo.Lang.Runtime.RuntimeServices.op_Addition("Missing objects from All Prefabs: ", arr.ToString())));
+			missingText = ((arr.length == 0) ? "Level created successfully" : (global::Boo.Lang.Runtime.RuntimeServices.op_Addition("Missing objects from All Prefabs: ", arr.ToString())));
 		}
 	}
 
 	public virtual void SaveLevel()
 	{
-		global::UnityScript.Lang.Array array = levelArray.Concat(checkpointArray);
-		array = array.Concat(moneyArray);
-		array = array.Concat(trackArray);
-		string obj = (string)global::Boo.Lang.Runtime.RuntimeServices.op_Addition((string)global::Boo.Lang.Runtime.RuntimeServices.op_Addition((string)global::Boo.Lang.Runtime.RuntimeServices.op_Addition(lapTime.ToString(), ","), moneyTime.ToString()), "\n");
+		global::UnityScript.Lang.Array rows = levelArray.Concat(checkpointArray);
+		rows = rows.Concat(moneyArray);
+		rows = rows.Concat(trackArray);
+		string text = global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(lapTime.ToString(), ","), moneyTime.ToString()), "\n");
 		checked
 		{
-			for (int i = 0; i < array.length; i++)
+			for (int i = 0; i < rows.length; i++)
 			{
-				object obj2 = array[i];
-				if (!(obj2 is global::UnityScript.Lang.Array))
+				object rowValue = rows[i];
+				if (!(rowValue is global::UnityScript.Lang.Array))
 				{
-					obj2 = global::Boo.Lang.Runtime.RuntimeServices.Coerce(obj2, typeof(global::UnityScript.Lang.Array));
+					rowValue = global::Boo.Lang.Runtime.RuntimeServices.Coerce(rowValue, typeof(global::UnityScript.Lang.Array));
 				}
-				global::UnityScript.Lang.Array array2 = (global::UnityScript.Lang.Array)obj2;
-				for (int j = 0; j < array2.length; j++)
+				global::UnityScript.Lang.Array row = (global::UnityScript.Lang.Array)rowValue;
+				for (int j = 0; j < row.length; j++)
 				{
 					if (j > 0)
 					{
-						obj = (string)global::Boo.Lang.Runtime.RuntimeServices.op_Addition(obj, ",");
+						text = global::Boo.Lang.Runtime.RuntimeServices.op_Addition(text, ",");
 					}
-					object obj3 = global::Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", obj, array2[j]);
-					if (!(obj3 is string))
+					object joined = global::Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", text, row[j]);
+					if (!(joined is string))
 					{
-						obj3 = global::Boo.Lang.Runtime.RuntimeServices.Coerce(obj3, typeof(string));
+						joined = global::Boo.Lang.Runtime.RuntimeServices.Coerce(joined, typeof(string));
 					}
-					obj = (string)obj3;
+					text = (string)joined;
 				}
-				obj = (string)global::Boo.Lang.Runtime.RuntimeServices.op_Addition(obj, "\n");
+				text = global::Boo.Lang.Runtime.RuntimeServices.op_Addition(text, "\n");
 			}
-			obj = (string)global::Boo.Lang.Runtime.RuntimeServices.op_Addition(obj, "finish");
-			FileIO.SaveTextFile((string)global::Boo.Lang.Runtime.RuntimeServices.op_Addition(Application.loadedLevelName, ".txt"), "/Levels/", obj);
+			text = global::Boo.Lang.Runtime.RuntimeServices.op_Addition(text, "finish");
+			FileIO.SaveTextFile(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(Application.loadedLevelName, ".txt"), "/Levels/", text);
 		}
 	}
 
@@ -487,8 +485,8 @@ public class LevelCreator : MonoBehaviour
 	{
 		if (state == 2)
 		{
-			Transform transform = (Transform)UnityEngine.Object.Instantiate(marker, pos, Quaternion.identity);
-			((Component)transform).gameObject.name = (string)global::Boo.Lang.Runtime.RuntimeServices.op_Addition("m", trackArray.length.ToString("d2"));
+			Transform markerCopy = (Transform)UnityEngine.Object.Instantiate(marker, pos, Quaternion.identity);
+			markerCopy.gameObject.name = global::Boo.Lang.Runtime.RuntimeServices.op_Addition("m", trackArray.length.ToString("d2"));
 			trackArray.Push(new global::UnityScript.Lang.Array(new object[4] { pos.x, pos.y, pos.z, typ }));
 		}
 	}
@@ -500,12 +498,10 @@ public class LevelCreator : MonoBehaviour
 		cam.SetImageEffects(false);
 		// Turns the camera to look straight down (pitch 90) and backs it off 5 units for the top
 		// view used when dragging.
-		int num = 90;
-		Vector3 vector = ((Component)cam).transform.eulerAngles;
-		float num2 = num;
-		vector.x = num2;
-		Vector3 vector2 = (((Component)cam).transform.eulerAngles = vector);
-		((Component)cam).transform.Translate(0f, 0f, -5f);
+		Vector3 angles = cam.transform.eulerAngles;
+		angles.x = 90;
+		cam.transform.eulerAngles = angles;
+		cam.transform.Translate(0f, 0f, -5f);
 		markerMoveNum = -1;
 		state = 3;
 	}
@@ -518,39 +514,39 @@ public class LevelCreator : MonoBehaviour
 			// place, so the stored jump type becomes a float from here on.
 			for (int i = 1; i < trackArray.length; i++)
 			{
-				object obj = trackArray[i];
-				if (!(obj is global::UnityScript.Lang.Array))
+				object pointValue = trackArray[i];
+				if (!(pointValue is global::UnityScript.Lang.Array))
 				{
-					obj = global::Boo.Lang.Runtime.RuntimeServices.Coerce(obj, typeof(global::UnityScript.Lang.Array));
+					pointValue = global::Boo.Lang.Runtime.RuntimeServices.Coerce(pointValue, typeof(global::UnityScript.Lang.Array));
 				}
-				global::UnityScript.Lang.Array arr = (global::UnityScript.Lang.Array)obj;
+				global::UnityScript.Lang.Array arr = (global::UnityScript.Lang.Array)pointValue;
 				int j;
 				for (j = 0; j < arr.length; j++)
 				{
 					arr[j] = global::UnityScript.Lang.UnityBuiltins.parseFloat(arr[j].ToString());
 				}
-				Vector3 vector = new Vector3((float)arr[0], (float)arr[1], (float)arr[2]);
-				Transform transform = (Transform)UnityEngine.Object.Instantiate(marker, vector, Quaternion.identity);
-				((Component)transform).gameObject.name = (string)global::Boo.Lang.Runtime.RuntimeServices.op_Addition("m", i.ToString("d2"));
+				Vector3 markerPos = new Vector3((float)arr[0], (float)arr[1], (float)arr[2]);
+				Transform markerCopy = (Transform)UnityEngine.Object.Instantiate(marker, markerPos, Quaternion.identity);
+				markerCopy.gameObject.name = global::Boo.Lang.Runtime.RuntimeServices.op_Addition("m", i.ToString("d2"));
 			}
 		}
 	}
 
 	public virtual void ActivateTrackMarkers(bool ac)
 	{
-		global::UnityScript.Lang.Array array = (global::UnityScript.Lang.Array)GameObject.FindGameObjectsWithTag("Marker");
-		IEnumerator enumerator = global::UnityScript.Lang.UnityRuntimeServices.GetEnumerator(array);
+		global::UnityScript.Lang.Array markers = (global::UnityScript.Lang.Array)GameObject.FindGameObjectsWithTag("Marker");
+		IEnumerator enumerator = global::UnityScript.Lang.UnityRuntimeServices.GetEnumerator(markers);
 		while (enumerator.MoveNext())
 		{
 			object current = enumerator.Current;
-			object obj = current;
+			object markerValue = current;
 			if (!(current is GameObject))
 			{
-				obj = global::Boo.Lang.Runtime.RuntimeServices.Coerce(obj, typeof(GameObject));
+				markerValue = global::Boo.Lang.Runtime.RuntimeServices.Coerce(markerValue, typeof(GameObject));
 			}
-			GameObject gameObject = (GameObject)obj;
-			((Collider)gameObject.GetComponent(typeof(Collider))).isTrigger = !ac;
-			global::UnityScript.Lang.UnityRuntimeServices.Update(enumerator, gameObject);
+			GameObject markerObject = (GameObject)markerValue;
+			((Collider)markerObject.GetComponent(typeof(Collider))).isTrigger = !ac;
+			global::UnityScript.Lang.UnityRuntimeServices.Update(enumerator, markerObject);
 		}
 	}
 
@@ -563,52 +559,48 @@ public class LevelCreator : MonoBehaviour
 			mouseStart = Input.mousePosition;
 			markerMoveNum = -1;
 			hitInfo = default(RaycastHit);
-			ray = ((Component)cam).gameObject.camera.ScreenPointToRay(Input.mousePosition);
-			if (Physics.Raycast(ray, out hitInfo, 2000f) && ((Component)hitInfo.collider).gameObject.tag == "Marker")
+			ray = cam.gameObject.camera.ScreenPointToRay(Input.mousePosition);
+			if (Physics.Raycast(ray, out hitInfo, 2000f) && hitInfo.collider.gameObject.tag == "Marker")
 			{
-				markerMove = ((Component)hitInfo.collider).transform;
+				markerMove = hitInfo.collider.transform;
 				// Reads the two digits after "m" in the marker name as the track index, e.g. "m07"
 				// gives 7.
-				markerMoveNum = global::UnityScript.Lang.UnityBuiltins.parseInt(((UnityEngine.Object)((Component)hitInfo.collider).gameObject).name.Substring(1, 2));
-				object obj = trackArray[markerMoveNum];
-				if (!(obj is global::UnityScript.Lang.Array))
+				markerMoveNum = global::UnityScript.Lang.UnityBuiltins.parseInt(hitInfo.collider.gameObject.name.Substring(1, 2));
+				object pointValue = trackArray[markerMoveNum];
+				if (!(pointValue is global::UnityScript.Lang.Array))
 				{
-					obj = global::Boo.Lang.Runtime.RuntimeServices.Coerce(obj, typeof(global::UnityScript.Lang.Array));
+					pointValue = global::Boo.Lang.Runtime.RuntimeServices.Coerce(pointValue, typeof(global::UnityScript.Lang.Array));
 				}
-				global::UnityScript.Lang.Array array = (global::UnityScript.Lang.Array)obj;
+				global::UnityScript.Lang.Array trackPoint = (global::UnityScript.Lang.Array)pointValue;
 				// UnboxInt32 on a float here depends on how the Boo runtime converts the value.
-				markerMoveType = global::Boo.Lang.Runtime.RuntimeServices.UnboxInt32(array[3]);
+				markerMoveType = global::Boo.Lang.Runtime.RuntimeServices.UnboxInt32(trackPoint[3]);
 			}
 		}
 		if (Input.GetMouseButton(0))
 		{
-			Vector3 vector = Input.mousePosition - mouseStart;
+			Vector3 mouseDelta = Input.mousePosition - mouseStart;
 			if (markerMoveNum >= 0)
 			{
 				// Marker moves are scaled by 0.029 per pixel and the camera by 0.25. The marker
 				// moves against the mouse on x and z, the camera with it, because the view points
 				// straight down.
-				vector *= 0.029f;
-				float num3 = markerMove.position.x - vector.x;
+				mouseDelta *= 0.029f;
 				Vector3 position = markerMove.position;
-				float x2 = (position.x = num3);
-				Vector3 vector2 = (markerMove.position = position);
-				float num4 = markerMove.position.z - vector.y;
-				Vector3 position2 = markerMove.position;
-				float z = (position2.z = num4);
-				Vector3 vector3 = (markerMove.position = position2);
+				position.x = markerMove.position.x - mouseDelta.x;
+				markerMove.position = position;
+				position = markerMove.position;
+				position.z = markerMove.position.z - mouseDelta.y;
+				markerMove.position = position;
 			}
 			else
 			{
-				vector *= 0.25f;
-				float num5 = ((Component)cam).transform.position.x + vector.x;
-				Vector3 position3 = ((Component)cam).transform.position;
-				float x3 = (position3.x = num5);
-				Vector3 vector4 = (((Component)cam).transform.position = position3);
-				float num6 = ((Component)cam).transform.position.z + vector.y;
-				Vector3 position4 = ((Component)cam).transform.position;
-				float z2 = (position4.z = num6);
-				Vector3 vector5 = (((Component)cam).transform.position = position4);
+				mouseDelta *= 0.25f;
+				Vector3 position = cam.transform.position;
+				position.x = cam.transform.position.x + mouseDelta.x;
+				cam.transform.position = position;
+				position = cam.transform.position;
+				position.z = cam.transform.position.z + mouseDelta.y;
+				cam.transform.position = position;
 			}
 			// Delta is taken per frame, so the movement follows the mouse continuously instead of
 			// adding up.
@@ -616,42 +608,42 @@ public class LevelCreator : MonoBehaviour
 		}
 		if (Input.GetMouseButtonUp(0) && markerMoveNum >= 0)
 		{
-			global::UnityScript.Lang.Array array = new global::UnityScript.Lang.Array(new object[4]
+			global::UnityScript.Lang.Array trackPoint = new global::UnityScript.Lang.Array(new object[4]
 			{
 				markerMove.position.x,
 				markerMove.position.y,
 				markerMove.position.z,
 				global::Boo.Lang.Runtime.RuntimeServices.GetSlice(trackArray[markerMoveNum], string.Empty, new object[1] { 3 })
 			});
-			trackArray[markerMoveNum] = array;
+			trackArray[markerMoveNum] = trackPoint;
 			markerMoveNum = -1;
 		}
 		// Keys 0 to 2 change the held marker's jump type and save its current position at once.
 		if (markerMoveNum >= 0)
 		{
-			int num7 = -1;
+			int markerType = -1;
 			if (Input.GetKeyDown("0"))
 			{
-				num7 = 0;
+				markerType = 0;
 			}
 			else if (Input.GetKeyDown("1"))
 			{
-				num7 = 1;
+				markerType = 1;
 			}
 			else if (Input.GetKeyDown("2"))
 			{
-				num7 = 2;
+				markerType = 2;
 			}
-			if (num7 >= 0)
+			if (markerType >= 0)
 			{
 				trackArray[markerMoveNum] = new global::UnityScript.Lang.Array(new object[4]
 				{
 					markerMove.position.x,
 					markerMove.position.y,
 					markerMove.position.z,
-					num7
+					markerType
 				});
-				markerMoveType = num7;
+				markerMoveType = markerType;
 			}
 		}
 		if (Input.GetKeyDown(KeyCode.Space))
@@ -662,7 +654,7 @@ public class LevelCreator : MonoBehaviour
 
 	public virtual void RotateCamera()
 	{
-		((Component)cam).transform.Rotate(0f, 0f, 90f);
+		cam.transform.Rotate(0f, 0f, 90f);
 	}
 
 	public virtual void TestLevel()

@@ -29,7 +29,7 @@ public class WeaponControl : MonoBehaviour
 	{
 		game = (GameControl)FindObjectOfType(typeof(GameControl));
 		player = (CatControl)FindObjectOfType(typeof(CatControl));
-		glow = ((Component)((Component)this).transform.Find("Glow")).gameObject;
+		glow = transform.Find("Glow").gameObject;
 	}
 
 	public virtual void Update()
@@ -40,11 +40,11 @@ public class WeaponControl : MonoBehaviour
 		}
 		if (state == 0)
 		{
-			((Component)this).transform.Rotate(0, 30 * Time.deltaTime, 0);
-			float num = Vector3.Distance(((Component)this).transform.position + Vector3.up * 0.4f, ((Component)player).transform.position);
+			transform.Rotate(0, 30 * Time.deltaTime, 0);
+			float dist = Vector3.Distance(transform.position + Vector3.up * 0.4f, player.transform.position);
 			// The player is checked first, so the player wins a tie. Only a cat without a weapon
 			// can pick it up.
-			if (num < 1.2f && player.GetWeaponNum() < 0)
+			if (dist < 1.2f && player.GetWeaponNum() < 0)
 			{
 				firedByNum = -1;
 				AttachToCat(null);
@@ -54,8 +54,8 @@ public class WeaponControl : MonoBehaviour
 				for (int i = 0; i < cats.length; i++)
 				{
 					OpponentControl opponentControl = (OpponentControl)cats[i];
-					num = Vector3.Distance(((Component)this).transform.position + Vector3.up * 0.4f, ((Component)opponentControl).transform.position);
-					if (num < opponentPickupRange && opponentControl.GetWeaponNum() < 0)
+					dist = Vector3.Distance(transform.position + Vector3.up * 0.4f, opponentControl.transform.position);
+					if (dist < opponentPickupRange && opponentControl.GetWeaponNum() < 0)
 					{
 						firedByNum = i;
 						AttachToCat(opponentControl);
@@ -90,16 +90,15 @@ public class WeaponControl : MonoBehaviour
 
 	public virtual bool IsOkToClear()
 	{
-		int num = 0;
-		num = player.GetTrackIndex() - trackIndex;
+		int playerLead = player.GetTrackIndex() - trackIndex;
 		// Clearable only while still unclaimed and when the player is more than 5 indices ahead or
 		// more than 20 behind. For example, player 30 and weapon 24 give 6, so it is clearable.
-		return (state == 0 && (num > 5 || num < -20)) ? true : false;
+		return (state == 0 && (playerLead > 5 || playerLead < -20)) ? true : false;
 	}
 
 	public virtual void AttachToCat(OpponentControl opp)
 	{
-		UnityEngine.Object.Destroy((UnityEngine.Object)glow);
+		UnityEngine.Object.Destroy(glow);
 		if (opp == null)
 		{
 			player.CollectWeapon(type, this);
@@ -116,7 +115,7 @@ public class WeaponControl : MonoBehaviour
 		state = 1;
 		if (GameControl.sfxOn)
 		{
-			((Component)this).audio.Play();
+			audio.Play();
 		}
 	}
 
@@ -131,21 +130,21 @@ public class WeaponControl : MonoBehaviour
 				// Clear every opponent's dazzle before the laser is destroyed, so none stays
 				// lasered.
 				opponentControl.Lasered(false, Vector3.zero);
-				UnityRuntimeServices.Update(enumerator, (object)opponentControl);
+				UnityRuntimeServices.Update(enumerator, opponentControl);
 			}
 			if (laser != null)
 			{
-				UnityEngine.Object.Destroy((UnityEngine.Object)((Component)laser).gameObject);
+				UnityEngine.Object.Destroy(laser.gameObject);
 			}
 		}
 		// Unity reports a destroyed object as null, and the glow is already gone once attached.
 		if (glow != null)
 		{
-			UnityEngine.Object.Destroy((UnityEngine.Object)glow);
+			UnityEngine.Object.Destroy(glow);
 		}
-		if (((Component)this).gameObject != null)
+		if (gameObject != null)
 		{
-			UnityEngine.Object.Destroy((UnityEngine.Object)((Component)this).gameObject);
+			UnityEngine.Object.Destroy(gameObject);
 		}
 	}
 
@@ -155,15 +154,15 @@ public class WeaponControl : MonoBehaviour
 		// skipped below.
 		if (firedByNum >= 0)
 		{
-			player.HitByWeapon(0, (Transform)null);
+			player.HitByWeapon(0, null);
 		}
 		for (int i = 0; i < cats.length; i = checked(i + 1))
 		{
 			if (firedByNum != i)
 			{
 				OpponentControl opponentControl = (OpponentControl)cats[i];
-				float num2 = Vector3.Distance(((Component)this).transform.position, ((Component)opponentControl).transform.position);
-				if (!(num2 >= 3.4f))
+				float dist = Vector3.Distance(transform.position, opponentControl.transform.position);
+				if (!(dist >= 3.4f))
 				{
 					opponentControl.HitByWeapon(0);
 				}
@@ -173,12 +172,12 @@ public class WeaponControl : MonoBehaviour
 
 	public virtual void SetupLaser()
 	{
-		Transform transform = (Transform)game.GetLaser();
+		Transform laserPrefab = game.GetLaser();
 		// The marker spawns at y -1000, out of view, until a shot places it. StopLaser parks it
 		// there again.
-		laser = (Transform)UnityEngine.Object.Instantiate(transform, Vector3.up * -1000, Quaternion.identity);
-		laserBeam = (LineRenderer)((Component)laser).gameObject.GetComponent(typeof(LineRenderer));
-		laserSFX = (AudioSource)((Component)laser).gameObject.GetComponent(typeof(AudioSource));
+		laser = (Transform)UnityEngine.Object.Instantiate(laserPrefab, Vector3.up * -1000, Quaternion.identity);
+		laserBeam = (LineRenderer)laser.gameObject.GetComponent(typeof(LineRenderer));
+		laserSFX = (AudioSource)laser.gameObject.GetComponent(typeof(AudioSource));
 	}
 
 	public virtual void SetLaserLock(bool l)
@@ -191,15 +190,15 @@ public class WeaponControl : MonoBehaviour
 		RaycastHit raycastHit = default(RaycastHit);
 		// The muzzle offset scales with the root's x scale. At scale 2 it is 0.3 forward and 1.18
 		// up.
-		Vector3 vector = ((Component)this).transform.position + ((Component)this).transform.forward * 0.15f * ((Component)this).transform.root.localScale.x + ((Component)this).transform.up * 0.59f * ((Component)this).transform.root.localScale.x;
+		Vector3 muzzlePos = transform.position + transform.forward * 0.15f * transform.root.localScale.x + transform.up * 0.59f * transform.root.localScale.x;
 		// This tilts forward toward up by at most 0.1. The raycast accepts a direction that is not
 		// unit length.
-		Vector3 vector2 = Vector3.MoveTowards(((Component)this).transform.forward, Vector3.up, 0.1f);
+		Vector3 aimDir = Vector3.MoveTowards(transform.forward, Vector3.up, 0.1f);
 		if (laserLock)
 		{
-			vector2 = (((Component)player).transform.position + Vector3.up * 0.7f - vector).normalized;
+			aimDir = (player.transform.position + Vector3.up * 0.7f - muzzlePos).normalized;
 		}
-		if (Physics.Raycast(vector, vector2, out raycastHit, 50))
+		if (Physics.Raycast(muzzlePos, aimDir, out raycastHit, 50))
 		{
 			// Lifting the marker 0.05 along the normal keeps it just off the surface.
 			laser.position = raycastHit.point + raycastHit.normal * 0.05f;
@@ -207,9 +206,9 @@ public class WeaponControl : MonoBehaviour
 		}
 		else
 		{
-			laser.position = vector + ((Component)this).transform.forward * 50;
+			laser.position = muzzlePos + transform.forward * 50;
 		}
-		laserBeam.SetPosition(0, vector);
+		laserBeam.SetPosition(0, muzzlePos);
 		laserBeam.SetPosition(1, laser.position);
 		if (!GameControl.sfxOn && laserSFX.isPlaying)
 		{
@@ -227,18 +226,18 @@ public class WeaponControl : MonoBehaviour
 	public virtual void FireLaserLocked()
 	{
 		RaycastHit raycastHit = default(RaycastHit);
-		Vector3 vector = ((Component)this).transform.position + ((Component)this).transform.forward * 0.15f * ((Component)this).transform.root.localScale.x + ((Component)this).transform.up * 0.59f * ((Component)this).transform.root.localScale.x;
-		Vector3 normalized = Vector3.MoveTowards(((Component)this).transform.forward, Vector3.up, 0.1f);
-		if (Physics.Raycast(vector, normalized, out raycastHit, 50))
+		Vector3 muzzlePos = transform.position + transform.forward * 0.15f * transform.root.localScale.x + transform.up * 0.59f * transform.root.localScale.x;
+		Vector3 aimDir = Vector3.MoveTowards(transform.forward, Vector3.up, 0.1f);
+		if (Physics.Raycast(muzzlePos, aimDir, out raycastHit, 50))
 		{
 			laser.position = raycastHit.point + raycastHit.normal * 0.05f;
 			CheckLaser(laser.position);
 		}
 		else
 		{
-			laser.position = vector + ((Component)this).transform.forward * 50;
+			laser.position = muzzlePos + transform.forward * 50;
 		}
-		laserBeam.SetPosition(0, vector);
+		laserBeam.SetPosition(0, muzzlePos);
 		laserBeam.SetPosition(1, laser.position);
 		if (!GameControl.sfxOn && laserSFX.isPlaying)
 		{
@@ -268,12 +267,12 @@ public class WeaponControl : MonoBehaviour
 			bool active = false;
 			// Setting y to the opponent's height makes the distance horizontal. Each pass
 			// overwrites y, and pos is a local copy.
-			pos.y = ((Component)opponentControl).transform.position.y;
-			float num2 = Vector3.Distance(pos, ((Component)opponentControl).transform.position);
+			pos.y = opponentControl.transform.position.y;
+			float flatDist = Vector3.Distance(pos, opponentControl.transform.position);
 			// An opponent is dazzled only if it is under 4 units away on the flat and the ray from
 			// it toward the spot hits something beyond the spot. A miss within 50 units also
 			// leaves it clear.
-			if (!(num2 >= 4) && Physics.Raycast(((Component)opponentControl).transform.position, pos - ((Component)opponentControl).transform.position, out raycastHit, 50) && !(raycastHit.distance <= num2))
+			if (!(flatDist >= 4) && Physics.Raycast(opponentControl.transform.position, pos - opponentControl.transform.position, out raycastHit, 50) && !(raycastHit.distance <= flatDist))
 			{
 				active = true;
 			}
@@ -293,7 +292,7 @@ public class WeaponControl : MonoBehaviour
 		{
 			OpponentControl opponentControl = (OpponentControl)enumerator.Current;
 			opponentControl.Lasered(false, Vector3.zero);
-			UnityRuntimeServices.Update(enumerator, (object)opponentControl);
+			UnityRuntimeServices.Update(enumerator, opponentControl);
 		}
 		if (laserSFX.isPlaying)
 		{

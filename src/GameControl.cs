@@ -306,7 +306,7 @@ using UnityScript.Lang;
 	}
 	
 	//================================================
-	public virtual void SetHelpPage(int i){ int page = i;}
+	public virtual void SetHelpPage(int i){}
 	
 	//================================================
 	public virtual void PauseGame(){
@@ -352,34 +352,34 @@ using UnityScript.Lang;
 		// the 0.02 stop after about 24 steps.
 		if (_Main.options[0] == 1) InvokeRepeating("FadeMusicOut", 0, .1f);
 
-		bool difficulty_won = false;
-		int city_rank = 0;
+		bool won = false;
+		int challenge = 0;
 		bool money_won = false;
 		if (gameMode == GameMode.TimeTrial){
 			float sec = hud.GetTimer();
-			if (sec > 0) difficulty_won = true;
+			if (sec > 0) won = true;
 		}else if (gameMode == GameMode.Race|| gameMode == GameMode.RaceReverse){
 			hud.SetFinalRacePosition(finalRacePosition);
-			if (finalRacePosition == 1) difficulty_won = true;
-			city_rank = gameMode == GameMode.Race ? 1 : 2;
+			if (finalRacePosition == 1) won = true;
+			challenge = gameMode == GameMode.Race ? 1 : 2;
 		}else if (gameMode == GameMode.Money){
-			difficulty_won = hud.CollectedAllMoney();
-			city_rank = 3;
+			won = hud.CollectedAllMoney();
+			challenge = 3;
 		} 
 		// Running out of lives cancels any win, whatever the mode.
-		if (player.GetLives() == 0) difficulty_won = false;
+		if (player.GetLives() == 0) won = false;
 		
 		bool did_unlock = false;
-		if (difficulty_won){
+		if (won){
 			if (gameMode == GameMode.Money){
 				// The money reward is 10 per money item on the track.
 				menu.SetMoneyWon(moneyArray.length * 10);
 				money_won = main.WinCash(moneyArray.length * 10);
 			}
-			did_unlock = main.WinChallenge(city_rank);
+			did_unlock = main.WinChallenge(challenge);
 		}
-		menu.StartGameOver(difficulty_won, did_unlock, money_won);
-		main.UpdateDifficulty(difficulty_won);
+		menu.StartGameOver(won, did_unlock, money_won);
+		main.UpdateDifficulty(won);
 	}
 	
 	//================================================
@@ -421,10 +421,10 @@ using UnityScript.Lang;
 		// Both start points are 1.3 units behind pos along their own facing. The reverse one faces
 		// 180 degrees around the vertical axis.
 		startArray = new Array(pos - rot * Vector3.forward * 1.3f, rot);
-		Quaternion rot1 = rot * Quaternion.AngleAxis(180, Vector3.up);
-		Vector3 pos1 = pos - rot1 * Vector3.forward * 1.3f;
-		startArray.Push(pos1);
-		startArray.Push(rot1);
+		Quaternion reverseRot = rot * Quaternion.AngleAxis(180, Vector3.up);
+		Vector3 reversePos = pos - reverseRot * Vector3.forward * 1.3f;
+		startArray.Push(reversePos);
+		startArray.Push(reverseRot);
 		startPos = (Vector3)startArray[0];
 		startRot = rot;
 		// The menu camera is placed 12 units above the forward start.
@@ -499,8 +499,8 @@ using UnityScript.Lang;
 	//================================================
 	public virtual bool IsWallDecal(string str){
 		// Substring throws for names shorter than 7 characters.
-		string str2 = str.Substring(0,7);
-		return str2 == "Decal03" || str2 == "Decal04";
+		string prefix = str.Substring(0,7);
+		return prefix == "Decal03" || prefix == "Decal04";
 	}
 	
 	//================================================

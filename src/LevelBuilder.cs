@@ -63,11 +63,11 @@ public class LevelBuilder : MonoBehaviour
 		Invoke("CheckLevelIsLoaded", 0.2f);
 	}
 
-	public virtual IEnumerator LoadLevel(int num)
+	public virtual IEnumerator LoadLevel(int level)
 	{
-		levelNum = num;
+		levelNum = level;
 		bool web = !Application.isEditor;
-		string filename = "level" + num.ToString("00") + ".txt";
+		string filename = "level" + level.ToString("00") + ".txt";
 		loadedObjects = new UnityScript.Lang.Array();
 		if (web)
 		{
@@ -85,8 +85,8 @@ public class LevelBuilder : MonoBehaviour
 			// never stored.
 			while (text != "finish" && text != null)
 			{
-				UnityScript.Lang.Array sc = text.Split(',');
-				loadedObjects.Push(sc);
+				UnityScript.Lang.Array fields = text.Split(',');
+				loadedObjects.Push(fields);
 				count++;
 				text = count < all.length ? (string)all[count] : null;
 			}
@@ -150,18 +150,18 @@ public class LevelBuilder : MonoBehaviour
 		missingArray = new UnityScript.Lang.Array();
 		forwardArray = new UnityScript.Lang.Array();
 		reverseArray = new UnityScript.Lang.Array();
-		// The first line is a header whose first field is the sky value and whose second is the
-		// money value; it is removed before the loop, so allObjects loses it.
+		// The first line is a header whose first field is the lap time and whose second is the
+		// money time; it is removed before the loop, so allObjects loses it.
 		UnityScript.Lang.Array first = (UnityScript.Lang.Array)allObjects.Shift();
-		int skyint = UnityBuiltins.parseInt(first[0].ToString());
-		int moneyint = UnityBuiltins.parseInt(first[1].ToString());
+		int lapTime = UnityBuiltins.parseInt(first[0].ToString());
+		int moneyTime = UnityBuiltins.parseInt(first[1].ToString());
 		for (int i = 0; i < allObjects.length; i++)
 		{
 			UnityScript.Lang.Array arr = (UnityScript.Lang.Array)allObjects[i];
-			string a = (string)arr[0];
+			string name = (string)arr[0];
 			// "Track", "Money" and "Checkpoints" lines switch the mode for the lines after them;
 			// lines before any marker are scenery.
-			switch (a)
+			switch (name)
 			{
 			case "Track":
 				checkpoint = false;
@@ -199,7 +199,7 @@ public class LevelBuilder : MonoBehaviour
 			}
 		}
 		// Each pickup adds 10, so 7 pickups give 70.
-		game.SetGameTimes(skyint, moneyArray.length * 10);
+		game.SetGameTimes(lapTime, moneyArray.length * 10);
 		CombineChildren combine = (CombineChildren)GetComponent(typeof(CombineChildren));
 		// Combining runs after every scenery object has been parented under this transform.
 		combine.Combine();

@@ -466,23 +466,23 @@ public class GameHUD : MonoBehaviour
     }
     public virtual void DrawHelpOverlay(GUIStyle style)
     {
-        Vector2 v2 = (this.helpOverlay != 0) ? new Vector2(570f, 110f) : new Vector2(510f, 110f);
+        Vector2 boxPos = (this.helpOverlay != 0) ? new Vector2(570f, 110f) : new Vector2(510f, 110f);
         // Panel 0 and panels above 3 use the large box; panels above 3 are also moved to the upper
         // middle.
-        Vector2 size2 = (this.helpOverlay == 0 || this.helpOverlay > 3) ? new Vector2(276f, 148f) : new Vector2(216f, 84f);
+        Vector2 boxSize = (this.helpOverlay == 0 || this.helpOverlay > 3) ? new Vector2(276f, 148f) : new Vector2(216f, 84f);
         if (this.helpOverlay > 3)
         {
-            v2 = new Vector2(262f, 50f);
+            boxPos = new Vector2(262f, 50f);
         }
         checked
         {
-            GUIClass.DrawBox(v2, (int)size2.x, (int)size2.y, string.Empty, 2);
+            GUIClass.DrawBox(boxPos, (int)boxSize.x, (int)boxSize.y, string.Empty, 2);
         }
-        GUIClass.DrawImage(v2 + new Vector2(10f, 10f), 0, this.overlayImages[this.helpOverlay]);
+        GUIClass.DrawImage(boxPos + new Vector2(10f, 10f), 0, this.overlayImages[this.helpOverlay]);
         if (this.helpContinue)
         {
             style.normal.textColor = new Color(0.83f, 0.03f, 0.03f, 1f);
-            GUIClass.DrawText(v2 + new Vector2(24f, 120f), 0, 400, 100, "Press any key to continue", style);
+            GUIClass.DrawText(boxPos + new Vector2(24f, 120f), 0, 400, 100, "Press any key to continue", style);
             // A key must first be seen fully released, so the press that was held when the panel
             // opened cannot dismiss it at once.
             if (!this.helpKeyUp && !Input.anyKey)
@@ -519,10 +519,10 @@ public class GameHUD : MonoBehaviour
         color.a = alpha;
         GUI.color = color;
         GUI.DrawTexture(new Rect(0f, 0f, 800f, 400f), this.fadeImage, ScaleMode.StretchToFill);
-        Color color2 = GUI.color;
+        Color opaqueColor = GUI.color;
         // Alpha is put back to 1 so later GUI drawing is not left transparent.
-        color2.a = 1f;
-        GUI.color = color2;
+        opaqueColor.a = 1f;
+        GUI.color = opaqueColor;
         if (alpha == 0f)
         {
             this.fadeMode = 0;

@@ -262,14 +262,14 @@ public class CatControl : MonoBehaviour {
 		weaponImmunity = new UnityScript.Lang.Array(new object[]{0, 0, 0, 0});
 		// Clothes slots 1 to 3 multiply stats; a stored -1 means no item, which the +1 turns into
 		// 0 and skips.
-		for ( int i2 = 0 ; i2 < 3; i2 ++) {
-			int j = RuntimeServices.UnboxInt32(clothes[i2+1]) + 1;
+		for ( int clothesType = 0 ; clothesType < 3; clothesType ++) {
+			int j = RuntimeServices.UnboxInt32(clothes[clothesType+1]) + 1;
 			if (j>0) {
-				grip = grip * RuntimeServices.UnboxSingle(main.GetClothes(i2, j, 2));
-				speedMax = speedMax * RuntimeServices.UnboxSingle(main.GetClothes(i2, j, 3));
-				boostFactor = boostFactor * RuntimeServices.UnboxSingle(main.GetClothes(i2, j, 4));
-				jumpSpeed = jumpSpeed * RuntimeServices.UnboxSingle(main.GetClothes(i2, j, 5));
-				int k = RuntimeServices.UnboxInt32(main.GetClothes(i2, j, 6));
+				grip = grip * RuntimeServices.UnboxSingle(main.GetClothes(clothesType, j, 2));
+				speedMax = speedMax * RuntimeServices.UnboxSingle(main.GetClothes(clothesType, j, 3));
+				boostFactor = boostFactor * RuntimeServices.UnboxSingle(main.GetClothes(clothesType, j, 4));
+				jumpSpeed = jumpSpeed * RuntimeServices.UnboxSingle(main.GetClothes(clothesType, j, 5));
+				int k = RuntimeServices.UnboxInt32(main.GetClothes(clothesType, j, 6));
 				// A clothing item may grant immunity to one weapon type by index, 0 to 3.
 				if (k >= 0) weaponImmunity[k] = 1;
 			}
@@ -655,13 +655,13 @@ public class CatControl : MonoBehaviour {
 				}
 			}
 		}
-		float ddd = Vector3.Distance(transform.position, nextTrackPosition);
+		float currentDistance = Vector3.Distance(transform.position, nextTrackPosition);
 		// The cat counts as lost when it is 8 units farther from the next trackpoint than when
 		// that point was set and still moving away; after 3 s and 24 units it is respawned, after
 		// 0.5 s a warning overlay shows.
-		if (ddd > distanceToNextTrackpoint+8 && ddd > distanceFromNextTrackpoint) {
+		if (currentDistance > distanceToNextTrackpoint+8 && currentDistance > distanceFromNextTrackpoint) {
 			trackLostTime += Time.deltaTime;
-			if (ddd > distanceToNextTrackpoint + 24 && trackLostTime > 3)
+			if (currentDistance > distanceToNextTrackpoint + 24 && trackLostTime > 3)
 				ResetOnTrack(false);
 			else if (overlay < 0 && trackLostTime > 0.5f) SetOverlay(0);
 		} else {
@@ -672,7 +672,7 @@ public class CatControl : MonoBehaviour {
 		}
 		// Stored with a 0.2 margin so being still or moving very slowly away is not treated as
 		// moving away.
-		distanceFromNextTrackpoint = ddd - 0.2f;
+		distanceFromNextTrackpoint = currentDistance - 0.2f;
 		// Race position is laps * points + index + fraction to the next point, e.g. lap 2, 40
 		// points, index 5, half way: 40 + 4 + 0.5 = 44.5.
 		float racePos = (lap - 1) * trackArray.length + (trackIndex - 1) + Mathf.Clamp01((distanceToNextTrackpoint - distanceFromNextTrackpoint) * 1f / distanceToNextTrackpoint);

@@ -22,7 +22,7 @@ public class OpponentControl : MonoBehaviour
 	private GameHUD hud;
 	private CatSFX sfx;
 	private CharacterController controller;
-	private Renderer skinMaterial;
+	private Renderer skinRenderer;
 	private AnimControl anim;
 	private Transform catTransform;
 	private int catIndex;
@@ -135,7 +135,7 @@ public class OpponentControl : MonoBehaviour
 		anim					= (AnimControl)gameObject.GetComponentInChildren(typeof(AnimControl));
 		animSkidTimer			= 0;
 
-		skinMaterial			= (Renderer)anim.gameObject.GetComponent(typeof(Renderer));
+		skinRenderer			= (Renderer)anim.gameObject.GetComponent(typeof(Renderer));
 		moveDirection			= Vector3.zero;
 		prevPosition			= transform.position;
 
@@ -179,7 +179,7 @@ public class OpponentControl : MonoBehaviour
 
 	public void Reset()
 	{
-		skinMaterial.enabled	= true;
+		skinRenderer.enabled	= true;
 		inControl				= gameActive = false;
 		speedMax				= speedMaxDefault;
 		grip					= gripDefault;
@@ -195,12 +195,12 @@ public class OpponentControl : MonoBehaviour
 
 	public void Hide()										
 	{ 
-		skinMaterial.enabled = false; 
+		skinRenderer.enabled = false; 
 		gameObject.active=false;
 	}
 	public void UnHide()									
 	{ 
-		skinMaterial.enabled = true; 
+		skinRenderer.enabled = true; 
 	}
 
 	public void SetTransform(Vector3 pos, Quaternion rot)				{}
@@ -224,7 +224,7 @@ public class OpponentControl : MonoBehaviour
 		{
 			int id = System.Convert.ToInt32(arr[i]);
 			Texture2D tex = game.GetClothes(i, id);
-			skinMaterial.materials[i].mainTexture = tex;
+			skinRenderer.materials[i].mainTexture = tex;
 		}
 		menuSkin = System.Convert.ToInt32(arr[0]);
 		// Skin -1 means no cat data, so scale stays 1.
@@ -236,8 +236,8 @@ public class OpponentControl : MonoBehaviour
 	public void SetQuality(bool q)
 	{
 		for(int i = 1; i<4; i++)
-			if(skinMaterial.materials[i].mainTexture != null)
-				skinMaterial.materials[i].mainTexture.anisoLevel = !q ? 1 : 9;
+			if(skinRenderer.materials[i].mainTexture != null)
+				skinRenderer.materials[i].mainTexture.anisoLevel = !q ? 1 : 9;
 	}
 	public void SetInMenu(bool im, Transform tx)
 	{
@@ -790,12 +790,12 @@ public class OpponentControl : MonoBehaviour
 		{
 			// True when the player is behind the cat; the laser only locks when the player is
 			// ahead.
-			bool b = Utility.isBehind(transform.position+transform.forward, transform.forward, player.transform.position);
+			bool playerBehind = Utility.isBehind(transform.position+transform.forward, transform.forward, player.transform.position);
 			if(laserLock)		//laser is targeting you from distance
 			{
 				weapon.FireLaser();
 				pos = transform.position + Vector3.up;
-				if(b)			// battle lost if you pass the front line
+				if(playerBehind)	// battle lost if you pass the front line
 					laserLock = false;
 				dir = (player.transform.position + Vector3.up*0.3f - pos).normalized;
 				// Something closer than the player blocks the line of sight, which breaks the
@@ -821,7 +821,7 @@ public class OpponentControl : MonoBehaviour
 				// laser's line when within 2 units of it.
 				pos	= transform.position + transform.forward*distanceFromPlayer;
 				dist = Vector3.Distance(pos, player.transform.position);
-				if(distanceFromPlayer > 2 && dist < 2 && !b)
+				if(distanceFromPlayer > 2 && dist < 2 && !playerBehind)
 				{
 					firingWeapon = true;
 					if(dist < 1)

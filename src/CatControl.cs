@@ -252,7 +252,7 @@ public class CatControl : MonoBehaviour {
 
 	public virtual void SetFactors(int i) {
 		catNum = i;
-		lives = ((int) _Main.catLives[catNum]);
+		lives = _Main.catLives[catNum];
 		// Cat stats scale linearly from cat data; higher difficulty divides grip.
 		speedMax = speedMaxDefault = 2 + 5 * RuntimeServices.UnboxSingle(main.GetCatData(_Main.cats[catNum], 2));
 		accel = 0.1f * RuntimeServices.UnboxSingle(main.GetCatData(_Main.cats[catNum], 3));

@@ -314,7 +314,7 @@ public class CatControl : MonoBehaviour {
 			inControl = false;
 		} else {
 			transform.parent = null;
-			transform.position = transform.position = new Vector3(-100, transform.position.y, transform.position.z);
+			transform.position = new Vector3(-100, transform.position.y, transform.position.z);
 			transform.localScale = Vector3.one * age;
 		}
 	}
@@ -486,7 +486,6 @@ public class CatControl : MonoBehaviour {
 	public virtual void GetInfo() {
 		height = 10000;
 		RaycastHit hit = new RaycastHit();
-		int layerMask = 1 << 8;
 		// Ray length is 100 and no layer mask is passed, so any collider below counts as ground,
 		// including pads tagged Boost or Start.
 		if (Physics.Raycast(transform.position, -Vector3.up, out hit, 100)) {
@@ -702,13 +701,12 @@ public class CatControl : MonoBehaviour {
 	}
 
 	public virtual void ResetOnTrack(bool byUser) {
-		bool o = true;
 		if (state == 23) {
 			transform.position = jumpPos;
 		} else {
 			// A user reset steps back one trackpoint, an automatic one three, never before the
 			// last reset point.
-			trackIndex = trackIndex - ((byUser != o) ? 3 : 1);
+			trackIndex = trackIndex - ((byUser != true) ? 3 : 1);
 			if (trackIndex < trackResetIndex) trackIndex = trackResetIndex; else
 			if (trackIndex < 0) trackIndex += trackArray.length;
 			int jmp = RuntimeServices.UnboxInt32(GetItem(trackArray[trackIndex], 1));
@@ -806,7 +804,7 @@ public class CatControl : MonoBehaviour {
 	public virtual void FirecrackerExplode() {
 		Transform fs = game.GetFirecrackerSparks();
 		Vector3 wp = weapon.transform.position + weapon.transform.up * 0.5f + weapon.transform.right * UnityEngine.Random.Range(-0.1f, 0.1f);
-		Transform f = (Transform) Instantiate(fs, wp, weapon.transform.rotation);
+		Instantiate(fs, wp, weapon.transform.rotation);
 		weapon.FirecrackerExplode();
 		firecrackerExplosions ++;
 		// Firecracker fires five bursts 0.2 s apart, then drops the weapon.

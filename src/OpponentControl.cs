@@ -891,7 +891,7 @@ public class OpponentControl : MonoBehaviour
 	{
 		Transform pfc = game.GetFirecrackerSparks();
 		Vector3 pos = weapon.transform.position + weapon.transform.up*0.5f + weapon.transform.right*Random.Range(-0.1f, 0.1f);
-		Transform pe = (Transform)Instantiate(pfc, pos, weapon.transform.rotation);
+		Instantiate(pfc, pos, weapon.transform.rotation);
 		
 		firecrackerExplosions ++;
 		// Five sparks 0.2 seconds apart, then the firecracker is dropped.

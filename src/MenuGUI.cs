@@ -439,24 +439,24 @@ public class MenuGUI : UnityEngine.MonoBehaviour
 		else if (this.menuPage == 12)
 		{
 			txt = null;
-			string txt2 = null;
-			string txt3 = string.Empty;
+			string msgTxt = null;
+			string extraTxt = string.Empty;
 			if (this.loseCat)
 			{
 				txt = "CAT LOST";
 				txtMed.normal.textColor = this.colRed;
-				txt2 = "Bad luck! This cat is out of lives, and off your team!";
+				msgTxt = "Bad luck! This cat is out of lives, and off your team!";
 				if (this.lostCatReborn)
 				{
-					txt2 = "Bad luck. You lost your only cat so you've been given a new one!";
+					msgTxt = "Bad luck. You lost your only cat so you've been given a new one!";
 				}
 			}
 			else if (this.allChallengesWin)
 			{
 				txt = "CHALLENGES COMPLETED";
 				txtMed.normal.textColor = this.colGreen;
-				txt2 = "\n\nWell done... you can now\nenlist this cat into your team!";
-				txt3 = "Come back tomorrow for 4 new challenges\nand a chance to recruit another cat!";
+				msgTxt = "\n\nWell done... you can now\nenlist this cat into your team!";
+				extraTxt = "Come back tomorrow for 4 new challenges\nand a chance to recruit another cat!";
 				this.DrawCatStats(-1, txtSmall);
 			}
 			else
@@ -478,19 +478,19 @@ public class MenuGUI : UnityEngine.MonoBehaviour
 					txtMed.normal.textColor = this.colGreen;
 					if (this.gameModeNum == 0)
 					{
-						txt2 = "Well done... you've achieved the qualifying time and can now take on the races!";
+						msgTxt = "Well done... you've achieved the qualifying time and can now take on the races!";
 					}
 					else if (this.gameModeNum == 3 && this.cashWin)
 					{
-						txt2 = "Good hunting! You've earned $" + this.moneyWon + " which you can spend in the clothes store";
+						msgTxt = "Good hunting! You've earned $" + this.moneyWon + " which you can spend in the clothes store";
 					}
 					else if (this.gameModeNum == 3 && !this.cashWin)
 					{
-						txt2 = "Good hunting... but you've already won as much money as you can today!";
+						msgTxt = "Good hunting... but you've already won as much money as you can today!";
 					}
 					else
 					{
-						txt2 = "Great racing!";
+						msgTxt = "Great racing!";
 					}
 					txtHUD.alignment = UnityEngine.TextAnchor.UpperCenter;
 					txtHUD.normal.textColor = this.colGreen;
@@ -504,28 +504,28 @@ public class MenuGUI : UnityEngine.MonoBehaviour
 					txtMed.normal.textColor = this.colRed;
 					if (this.gameModeNum == 0)
 					{
-						txt2 = "Bad luck... just a bit more speed needed to qualify for the races.";
+						msgTxt = "Bad luck... just a bit more speed needed to qualify for the races.";
 					}
 					else if (this.gameModeNum == 3)
 					{
-						txt2 = "Unlucky! Just a few more money icons to find out there.";
+						msgTxt = "Unlucky! Just a few more money icons to find out there.";
 					}
 					else
 					{
-						txt2 = "Beaten! Use the weapons to gain an advantage in the races.";
+						msgTxt = "Beaten! Use the weapons to gain an advantage in the races.";
 					}
 				}
 			}
 			UnityEngine.GUI.Label(new UnityEngine.Rect((float)160, (float)80, (float)480, (float)64), txt, txtBig);
-			if (string.Empty != txt3)
+			if (string.Empty != extraTxt)
 			{
-				UnityEngine.GUI.Label(new UnityEngine.Rect((float)160, (float)130, (float)480, (float)64), txt2, txtMed);
+				UnityEngine.GUI.Label(new UnityEngine.Rect((float)160, (float)130, (float)480, (float)64), msgTxt, txtMed);
 				txtHUD.normal.textColor = this.colRed;
-				UnityEngine.GUI.Label(new UnityEngine.Rect((float)160, (float)250, (float)480, (float)64), txt3, txtHUD);
+				UnityEngine.GUI.Label(new UnityEngine.Rect((float)160, (float)250, (float)480, (float)64), extraTxt, txtHUD);
 			}
 			else
 			{
-				UnityEngine.GUI.Label(new UnityEngine.Rect((float)160, (float)150, (float)480, (float)64), txt2, txtMed);
+				UnityEngine.GUI.Label(new UnityEngine.Rect((float)160, (float)150, (float)480, (float)64), msgTxt, txtMed);
 			}
 		}
 	}
@@ -610,16 +610,16 @@ public class MenuGUI : UnityEngine.MonoBehaviour
 			{
 				// Finds the next unbeaten challenge after the one just played, wrapping with % 4.
 				// Races are skipped while the time trial is unbeaten. Example: mode 3 was won and
-				// challenges {1,0,1,1} give num 0 (skipped), then 1, so the next is 1. If every
+				// challenges {1,0,1,1} give challengeNum 0 (skipped), then 1, so the next is 1. If every
 				// challenge is beaten it falls back to the next mode in order.
-				int num = (this.gameModeNum + i) % 4;
-				if (_Main.challenges[num] == 0)
+				int challengeNum = (this.gameModeNum + i) % 4;
+				if (_Main.challenges[challengeNum] == 0)
 				{
-					if ((num == 1 || num == 2) && _Main.challenges[0] == 0)
+					if ((challengeNum == 1 || challengeNum == 2) && _Main.challenges[0] == 0)
 					{
 						continue;
 					}
-					this.nextChallengeNum = num;
+					this.nextChallengeNum = challengeNum;
 					found = true;
 					break;
 				}

@@ -2144,8 +2144,7 @@ public class MenuGUI : UnityEngine.MonoBehaviour
 
 	public virtual void FadeBarAnim()
 	{
-		bool done = true;
-		done = this.SpriteAnimExtra(this.fadeBarState, 2, 0f);
+		bool done = this.SpriteAnimExtra(this.fadeBarState, 2, 0f);
 		done = this.SpriteAnimExtra(this.fadeBarState, 1, 0f);
 		if (done)
 		{

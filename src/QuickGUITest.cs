@@ -19,7 +19,6 @@ public class QuickGUITest : MonoBehaviour
     public virtual void ChangeFocus()
     {
         focus = !focus;
-        Color tintColor = focus ? new Color(0.62f, 0.5f, 0.0f, 1.0f) : new Color(0.5f, 0.5f, 0.5f, 1.0f);
         ((Renderer)gameObject.GetComponent(typeof(Renderer))).sharedMaterial = focus ? mats[1] : mats[0];
     }
 

@@ -9,6 +9,6 @@ public class NameComparer : IComparer
     public virtual int Compare(object trA, object trB)
     {
         // Both arguments must be Components, or the cast yields null and this throws.
-        return ((trA as Component).gameObject.name as IComparable).CompareTo((trB as Component).gameObject.name);
+        return (trA as Component).gameObject.name.CompareTo((trB as Component).gameObject.name);
     }
 }

@@ -81,7 +81,7 @@ public class LoadingGUI : MonoBehaviour
 			float t = Mathf.Clamp01(timer);
 			t = Mathf.Clamp01(t * t * (3f - 2f * t));
 			
-			playBtn.localPosition = playBtn.localPosition = new Vector3(playBtn.localPosition.x, Mathf.Lerp(-0.35f, -0.1638f, t), playBtn.localPosition.z);
+			playBtn.localPosition = new Vector3(playBtn.localPosition.x, Mathf.Lerp(-0.35f, -0.1638f, t), playBtn.localPosition.z);
 			// Exact comparison works because Clamp01 pins t to 1 once the timer passes one second.
 			if (t == 1) playBtnState = 2;
 		}

@@ -35,11 +35,6 @@ public class Splash : MonoBehaviour
             {
                 main.LoadLevel("Menu");
             }
-            else
-            {
-                Vector2 position = new Vector2(295.0f, 520.0f);
-                int progress = Mathf.RoundToInt((Application.GetStreamProgressForLevel("Menu") * 100));
-            }
         }
     }
 

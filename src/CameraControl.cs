@@ -282,7 +282,7 @@ public class CameraControl : MonoBehaviour {
 
     public void Leap()
     {
-        Vector3 vecGoal = GetFollow() + posOffset;
+        GetFollow();
         posOffset = Vector3.Lerp( posOffset, posOffsetTarget, Mathf.Clamp01( timer ) );
         lookAtPos = target.position + new Vector3 (0,targetHeight,0);
         transform.LookAt( lookAtPos, Vector3.up );
@@ -331,8 +331,8 @@ public class CameraControl : MonoBehaviour {
 
 
     public Vector3 GetFollow3() {
-        Vector3 heading = target.position + new Vector3( 0, targetHeight * 1.5f, 0 ) + catController.velocity.normalized * -distance;
-        return heading;
+        Vector3 followPos = target.position + new Vector3( 0, targetHeight * 1.5f, 0 ) + catController.velocity.normalized * -distance;
+        return followPos;
     }
 
 	public Vector3 GetFollow()
@@ -353,15 +353,14 @@ public class CameraControl : MonoBehaviour {
         float distCamPtg = 1.0f + vecVel.magnitude * 0.02f;
 
         //height heading is affected by moving up and down
-        float catY = target.eulerAngles.x;
+        float catPitch = target.eulerAngles.x;
         // Euler pitch comes as 0 to 360; values above 90 are remapped to negative, e.g. 350
         // becomes -10.
-        if( catY > 90)
-            catY -= 360;
-        float heightHeading = catY * 0.05f;
+        if( catPitch > 90)
+            catPitch -= 360;
+        float heightHeading = catPitch * 0.05f;
 
         float rotationHeading = transform.eulerAngles.y;
-        float heightHeadingY = transform.position.y;
         
         heightExtra = Mathf.Lerp (heightExtra, heightHeading , heightDamping * Time.deltaTime);
         

@@ -12,14 +12,14 @@ public class AnimatedTextureUV : MonoBehaviour {
         int index = (int)(Time.time * framesPerSecond);
         index = index % (uvAnimationTileX * uvAnimationTileY);
         
-        Vector2 offset = new Vector2(1.0f / uvAnimationTileX,1.0f / uvAnimationTileY);
+        Vector2 cellSize = new Vector2(1.0f / uvAnimationTileX,1.0f / uvAnimationTileY);
         int uIndex = index % uvAnimationTileX;
         int vIndex = index / uvAnimationTileX;
         
         // V is flipped because texture V runs upward: row 0 sits at 1 - cellHeight, the top row of
         // the sheet.
-        Vector2 offs = new Vector2(uIndex * offset.x, 1.0f - offset.y - vIndex * offset.y);
+        Vector2 offs = new Vector2(uIndex * cellSize.x, 1.0f - cellSize.y - vIndex * cellSize.y);
         renderer.material.SetTextureOffset("_MainTex", offs);
-        renderer.material.SetTextureScale("_MainTex", offset);
+        renderer.material.SetTextureScale("_MainTex", cellSize);
     }
 }

@@ -209,10 +209,10 @@ public virtual int GetClothes (int i)  {
 	else  {
 		selected = -2;
 		
-		var enumerator2 = sprites.GetEnumerator();
-		while (enumerator2.MoveNext())
+		var enumerator = sprites.GetEnumerator();
+		while (enumerator.MoveNext())
 		{
-		    var s = (Transform) enumerator2.Current;
+		    var s = (Transform) enumerator.Current;
 			// Outside the store, the sprite shown at slot i is the one whose x lies within 0.05 of
 			// -i*0.175, and its number is read from the last two characters of its name.
 			if (Mathf.Abs(s.localPosition.x + (i * 0.175f)) < 0.05f)  {
@@ -242,16 +242,16 @@ public virtual void SetClothes (int i)  {
 	    var h = (Transform) enumerator.Current;
 		h.gameObject.active = false;
 	}
-	var enumerator1 = hats.GetEnumerator();
-	while (enumerator1.MoveNext())
+	var hatEnumerator = hats.GetEnumerator();
+	while (hatEnumerator.MoveNext())
 	{
-	    var h = (Transform) enumerator1.Current;
+	    var h = (Transform) hatEnumerator.Current;
 		h.gameObject.active = false;
 	}
-	var enumerator2 = shoes.GetEnumerator();
-	while (enumerator2.MoveNext())
+	var shoeEnumerator = shoes.GetEnumerator();
+	while (shoeEnumerator.MoveNext())
 	{
-	    var h = (Transform) enumerator2.Current;
+	    var h = (Transform) shoeEnumerator.Current;
 		h.gameObject.active= false;
 	}
 		

@@ -169,22 +169,22 @@ public virtual void EndMenu ()  {
 //-----------------------------------------------------------------
 
 public virtual void SetSpriteState ()  {
-	Array cat = null;
+	Array owned = null;
 	
 	spriteState = new Array();
 
 	if (store)  {
 		
 		if (clothes == 0)
-			cat = _Main.jackets;
+			owned = _Main.jackets;
 		else if (clothes == 1)
-			cat = _Main.hats;
+			owned = _Main.hats;
 		else if (clothes == 2)
-			cat = _Main.shoes;
+			owned = _Main.shoes;
 		
 		for (var i = 0; i < 5 ; i++)  {
 			var index = GetClothes(i) - 1;
-			var bought = (int)cat[index];
+			var bought = (int)owned[index];
 			var state = 0;
 			
 			if (bought > 0)

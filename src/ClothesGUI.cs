@@ -377,10 +377,8 @@ public virtual void Scroll (int i)  {
 	scroll = i;
 	timer = 0.0f;
 	
-	var q = sprites[spriteL];
-	var left = (Transform)q;
-	var r = sprites[spriteR];
-	var right = (Transform)r;
+	var left = (Transform)sprites[spriteL];
+	var right = (Transform)sprites[spriteR];
 	
 	
 	// Before sliding, the sprite that wraps around is moved next to the opposite edge, so it
@@ -414,8 +412,7 @@ public virtual void Scroll (int i)  {
 	endPos = new Array();
 	
 	for (i = 0; i < spriteTotal ; i++)  {
-		var s = sprites[i];
-		var sprite = (Transform)s;
+		var sprite = (Transform)sprites[i];
 
 		startPos.Push(sprite.localPosition.x);
 		endPos.Push(sprite.localPosition.x - (scroll * 0.175f));
@@ -438,8 +435,7 @@ public virtual void ScrollSprites ()  {
 	var t2 = Mathf.Clamp01(t1 * t1 * (3 - 2 * t1));
 
 	for (var i = 0; i < spriteTotal ; i++)  {
-		var s = sprites[i];
-		var sprite = (Transform)s;
+		var sprite = (Transform)sprites[i];
 		var realX = Mathf.Lerp((float)startPos[i], (float)endPos[i], t2);
 		
 		var pos = sprite.localPosition;

@@ -86,16 +86,16 @@ public class HologramWeapon : MonoBehaviour
 			for (int i = 0; i < this.cats.length; i++)
 			{
 				OpponentControl cat = (OpponentControl)this.cats[i];
-				float dis2 = Vector3.Distance(base.transform.position, cat.transform.position);
-				if (i != this.catFirer && dis2 < 6f)
+				float catDis = Vector3.Distance(base.transform.position, cat.transform.position);
+				if (i != this.catFirer && catDis < 6f)
 				{
 					Vector3 pos = cat.transform.position + Vector3.up * 0.2f;
 					// Rivals within 6 units react only if a ray from just above them reaches the
 					// disc first, so walls block the effect; the firer is skipped.
 					if (Physics.Raycast(pos, base.transform.position - pos, out hit, 10f))
 					{
-						string match = hit.collider.gameObject.tag;
-						if (match == "HoloDisc")
+						string hitTag = hit.collider.gameObject.tag;
+						if (hitTag == "HoloDisc")
 						{
 							cat.StartHiss(base.transform);
 						}
@@ -121,9 +121,9 @@ public class HologramWeapon : MonoBehaviour
 			this.dogogram.localScale = this.dogScale * this.timer;
 			if (this.timer == 0f)
 			{
-				foreach (object cat2 in this.cats)
+				foreach (object cat in this.cats)
 				{
-					cat2.GetType().InvokeMember("StopHiss", System.Reflection.BindingFlags.InvokeMethod, null, cat2, new object[0]);
+					cat.GetType().InvokeMember("StopHiss", System.Reflection.BindingFlags.InvokeMethod, null, cat, new object[0]);
 				}
 				this.DestroyMe();
 			}

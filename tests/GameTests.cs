@@ -3,10 +3,10 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 18, 19, 20 and 22: saves across runs, the level creator, LevelCopier and the scene scripts.
+// Saves across runs, the level creator, LevelCopier and the scene scripts.
 public class GameTests : Play
 {
-	[Fact] // 18
+	[Fact]
 	public void SavesCarryTheTeamCashAndDifficultyIntoTheNextRun()
 	{
 		Start();
@@ -45,7 +45,7 @@ public class GameTests : Play
 		Assert.Equal(1f, PlayerPrefs.GetFloat("difficulty"), 3);
 	}
 
-	[Fact] // 19
+	[Fact]
 	public void LevelCreatorSavesBrowsesCreatesModifiesAndTestStartsTheLevel()
 	{
 		UnityEngine.Object.DontDestroyOnLoad(Scenes.Make("Tree", null, typeof(Renderer)));
@@ -91,7 +91,7 @@ public class GameTests : Play
 		}
 	}
 
-	[Fact] // 20
+	[Fact]
 	public void LevelCopierAddsTheGameSceneToALoadedLevel()
 	{
 		Engine.RegisterScene("Level02", () => { Scenes.Piece("Ground"); Scenes.Make("Copier", null, typeof(LevelCopier)); });
@@ -106,7 +106,7 @@ public class GameTests : Play
 		Assert.Equal(1, Obj("LevelBuilder").Cast<Transform>().Count(t => t.name == "Start"));
 	}
 
-	[Fact] // 22
+	[Fact]
 	public void SceneScriptsMoveAnimateSwapSortAndTheCamerasFollow()
 	{
 		Start();

@@ -1,10 +1,10 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 1 to 9 and 21: the splash, the loading screen and the 3D menu's pages.
+// The splash, the loading screen and the 3D menu's pages.
 public class MenuTests : Play
 {
-	[Fact] // 1
+	[Fact]
 	public void SplashShowsItsImagesInTurnThenTheMenu()
 	{
 		Start("Splash");
@@ -19,7 +19,7 @@ public class MenuTests : Play
 		Assert.Equal("Menu", Scene);
 	}
 
-	[Fact] // 2
+	[Fact]
 	public void LoadingScreenSlidesPlayInLightsItAndFadesIntoTheGame()
 	{
 		Start("Menu");
@@ -39,7 +39,7 @@ public class MenuTests : Play
 		Assert.Equal("Game", Scene);
 	}
 
-	[Fact] // 3
+	[Fact]
 	public void MainMenuComesUpAfterASecondWithMusicAndItsStrip()
 	{
 		Start(wait: 0.9f);
@@ -54,7 +54,7 @@ public class MenuTests : Play
 			Assert.Equal(-0.364f, Obj("MenuCamera/MenuGUI/" + s).localPosition.y, 3);
 	}
 
-	[Fact] // 4
+	[Fact]
 	public void TeamPageNamesTheCatsShowsStatsRenamesAndOpensACat()
 	{
 		Start();
@@ -78,7 +78,7 @@ public class MenuTests : Play
 		Assert.Equal("Tabby Tigers Rac", PlayerPrefs.GetString("teamName"));
 	}
 
-	[Fact] // 5
+	[Fact]
 	public void YourCatIsRenamedAndDressedInOwnedClothes()
 	{
 		Start();
@@ -106,7 +106,7 @@ public class MenuTests : Play
 		See("Label 110,267,120,64 \"Whiskers McF\"");
 	}
 
-	[Fact] // 6
+	[Fact]
 	public void ClothesStoreSellsWhatThePlayerCanAfford()
 	{
 		Start();
@@ -133,7 +133,7 @@ public class MenuTests : Play
 		Assert.Equal(75, PlayerPrefs.GetInt("cash"));
 	}
 
-	[Fact] // 7
+	[Fact]
 	public void OptionsToggleShowHintsApplyAndAreSaved()
 	{
 		Start();
@@ -153,7 +153,7 @@ public class MenuTests : Play
 		Assert.Equal("0,1,0,0", PlayerPrefs.GetString("options"));
 	}
 
-	[Fact] // 8
+	[Fact]
 	public void HelpPagesTurnWithWrappingArrows()
 	{
 		Start();
@@ -167,7 +167,7 @@ public class MenuTests : Play
 		See("[HelpPage02]");
 	}
 
-	[Fact] // 9
+	[Fact]
 	public void ChallengesShowTheCatOfTheDayLocksAndTicksAndStartOne()
 	{
 		Save("testDay", 13);
@@ -189,7 +189,7 @@ public class MenuTests : Play
 		See("\"Race: Beat all 5 opponents over a 3 lap race.\"");
 	}
 
-	[Fact] // 21
+	[Fact]
 	public void CheatPanelSetsATestDayFillsAndResetsTheTeamAndEasesTheWin()
 	{
 		Start();

@@ -3,10 +3,10 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 10 to 17: from the start of a race to its results page.
+// From the start of a race to its results page.
 public class RaceTests : Play
 {
-	[Fact] // 10
+	[Fact]
 	public void RaceStartBuildsTheLevelShowsTheChallengeAndCountsDown()
 	{
 		File.WriteAllText(Dir + "/levels/level01.txt", Level.Replace("\n", "\r\n"));
@@ -31,7 +31,7 @@ public class RaceTests : Play
 		Assert.True(Cat.transform.position.x > -0.8f);
 	}
 
-	[Fact] // 11
+	[Fact]
 	public void DrivingAcceleratesSteersBrakesJumpsResetsBoostsAndFalls()
 	{
 		Start(help: true);
@@ -95,7 +95,7 @@ public class RaceTests : Play
 		Assert.Equal(1, Time.timeScale);
 	}
 
-	[Fact] // 12
+	[Fact]
 	public void TimeTrialIsWonByALapInsideTheTime()
 	{
 		Start();
@@ -109,7 +109,7 @@ public class RaceTests : Play
 		Assert.Equal("1,0,0,0", PlayerPrefs.GetString("challenges"));
 	}
 
-	[Fact] // 13
+	[Fact]
 	public void RacesRunThreeLapsAgainstFiveCatsAndAreWonInFirstPlace()
 	{
 		Start();
@@ -146,7 +146,7 @@ public class RaceTests : Play
 		See("\"Beaten! Use the weapons to gain an advantage in the races.\"");
 	}
 
-	[Fact] // 14
+	[Fact]
 	public void MoneyHuntPaysForAllTheIconsOnceADay()
 	{
 		Start();
@@ -172,7 +172,7 @@ public class RaceTests : Play
 		}
 	}
 
-	[Theory] // 15
+	[Theory]
 	[InlineData(0)]
 	[InlineData(1)]
 	[InlineData(2)]
@@ -222,7 +222,7 @@ public class RaceTests : Play
 		Assert.True(weapon == null);
 	}
 
-	[Fact] // 16
+	[Fact]
 	public void PauseStopsTheRaceAndOffersContinueOptionsHelpRestartAndMenu()
 	{
 		Start();
@@ -262,7 +262,7 @@ public class RaceTests : Play
 		Assert.True(Cat.transform.position.x > -0.8f);
 	}
 
-	[Fact] // 17
+	[Fact]
 	public void ResultsOfALostRaceCostALifeAndOfferPlayAgainAndMenu()
 	{
 		Start();

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Array = UnityScript.Lang.Array;
 
-// The rules the jobs rest on.
+// The rules the game's menus, races and saves rest on.
 public class RuleTests : Play
 {
 	void Lose(int lives)

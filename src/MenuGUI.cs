@@ -111,19 +111,19 @@ public class MenuGUI : UnityEngine.MonoBehaviour
 		this.btnRect = new UnityScript.Lang.Array();
 		this.fadeBarPages = new UnityScript.Lang.Array(new object[]
 		{
-			(object)2,
-			(object)3,
-			(object)4,
-			(object)7,
-			(object)13
+			2,
+			3,
+			4,
+			7,
+			13
 		});
 		this.menuStripPages = new UnityScript.Lang.Array(new object[]
 		{
-			(object)3,
-			(object)7,
-			(object)4,
-			(object)5,
-			(object)6
+			3,
+			7,
+			4,
+			5,
+			6
 		});
 		this.spriteRO = -1;
 		this.colBlue = new UnityEngine.Color(0f, 0.27f, 0.47f, 1f);
@@ -132,17 +132,17 @@ public class MenuGUI : UnityEngine.MonoBehaviour
 		this.colGreen = new UnityEngine.Color(0.16f, 0.5f, 0.16f, 1f);
 		this.allGameModes = new UnityScript.Lang.Array(new object[]
 		{
-			(object)GameMode.TimeTrial,
-			(object)GameMode.Race,
-			(object)GameMode.RaceReverse,
-			(object)GameMode.Money
+			GameMode.TimeTrial,
+			GameMode.Race,
+			GameMode.RaceReverse,
+			GameMode.Money
 		});
 		this.allGameModesText = new UnityScript.Lang.Array(new object[]
 		{
-			(object)"time trial",
-			(object)"forward race",
-			(object)"reverse race",
-			(object)"money hunt"
+			"time trial",
+			"forward race",
+			"reverse race",
+			"money hunt"
 		});
 		this.catRO = -1;
 		this.cheatDay = "1";
@@ -973,68 +973,68 @@ public class MenuGUI : UnityEngine.MonoBehaviour
 		{
 			this.roSprites.Push(new UnityScript.Lang.Array());
 		}
-		this.roSprites[2] = (object)new UnityScript.Lang.Array(new object[]
+		this.roSprites[2] = new UnityScript.Lang.Array(new object[]
 		{
-			(object)9,
-			(object)10,
-			(object)11,
-			(object)12,
-			(object)37
+			9,
+			10,
+			11,
+			12,
+			37
 		});
-		this.roSprites[3] = (object)new UnityScript.Lang.Array(new object[]
+		this.roSprites[3] = new UnityScript.Lang.Array(new object[]
 		{
-			(object)20,
-			(object)21,
-			(object)22,
-			(object)23,
-			(object)24,
-			(object)25
+			20,
+			21,
+			22,
+			23,
+			24,
+			25
 		});
-		this.roSprites[4] = (object)new UnityScript.Lang.Array(new object[]
+		this.roSprites[4] = new UnityScript.Lang.Array(new object[]
 		{
-			(object)26,
-			(object)27,
-			(object)28,
-			(object)29,
-			(object)30,
-			(object)32
+			26,
+			27,
+			28,
+			29,
+			30,
+			32
 		});
-		this.roSprites[6] = (object)new UnityScript.Lang.Array(new object[]
+		this.roSprites[6] = new UnityScript.Lang.Array(new object[]
 		{
-			(object)33,
-			(object)34
+			33,
+			34
 		});
-		this.roSprites[7] = (object)new UnityScript.Lang.Array(new object[]
+		this.roSprites[7] = new UnityScript.Lang.Array(new object[]
 		{
-			(object)20,
-			(object)26,
-			(object)27,
-			(object)28,
-			(object)29,
-			(object)30
+			20,
+			26,
+			27,
+			28,
+			29,
+			30
 		});
-		this.roSprites[11] = (object)new UnityScript.Lang.Array(new object[]
+		this.roSprites[11] = new UnityScript.Lang.Array(new object[]
 		{
-			(object)15,
-			(object)17,
-			(object)18,
-			(object)19,
-			(object)39
+			15,
+			17,
+			18,
+			19,
+			39
 		});
-		this.roSprites[12] = (object)new UnityScript.Lang.Array(new object[]
+		this.roSprites[12] = new UnityScript.Lang.Array(new object[]
 		{
-			(object)16,
-			(object)35,
-			(object)36,
-			(object)40
+			16,
+			35,
+			36,
+			40
 		});
-		this.roSprites[13] = (object)new UnityScript.Lang.Array(new object[]
+		this.roSprites[13] = new UnityScript.Lang.Array(new object[]
 		{
-			(object)21,
-			(object)22,
-			(object)23,
-			(object)24,
-			(object)25
+			21,
+			22,
+			23,
+			24,
+			25
 		});
 		if (this.iPad)
 		{
@@ -1334,33 +1334,33 @@ public class MenuGUI : UnityEngine.MonoBehaviour
 				// checks matches the Next/Enlist choice in SpritesAnim anim 12 and in MenuControl.
 				if (this.menuPage == 12)
 				{
-					this.roSprites[12] = (object)new UnityScript.Lang.Array(new object[]
+					this.roSprites[12] = new UnityScript.Lang.Array(new object[]
 					{
-						(object)40,
-						(object)16
+						40,
+						16
 					});
 					if (this.allChallengesWin)
 					{
-						this.roSprites[12] = (object)new UnityScript.Lang.Array(new object[]
+						this.roSprites[12] = new UnityScript.Lang.Array(new object[]
 						{
-							(object)41,
-							(object)36
+							41,
+							36
 						});
 					}
 					else if (this.gameWin)
 					{
-						this.roSprites[12] = (object)new UnityScript.Lang.Array(new object[]
+						this.roSprites[12] = new UnityScript.Lang.Array(new object[]
 						{
-							(object)40,
-							(object)35
+							40,
+							35
 						});
 					}
 					else if (this.loseCat)
 					{
-						this.roSprites[12] = (object)new UnityScript.Lang.Array(new object[]
+						this.roSprites[12] = new UnityScript.Lang.Array(new object[]
 						{
-							(object)40,
-							(object)42
+							40,
+							42
 						});
 					}
 				}
@@ -2225,11 +2225,11 @@ public class MenuGUI : UnityEngine.MonoBehaviour
 		UnityScript.Lang.Array amounts = new UnityScript.Lang.Array();
 		UnityScript.Lang.Array multis = new UnityScript.Lang.Array(new object[]
 		{
-			(object)0,
-			(object)1,
-			(object)30,
-			(object)100,
-			(object)100
+			0,
+			1,
+			30,
+			100,
+			100
 		});
 		for (int j = 1; j <= 4; j++)
 		{
@@ -2238,7 +2238,7 @@ public class MenuGUI : UnityEngine.MonoBehaviour
 			// multis turns raw cat data into display units: index 2 as percent ×30, indexes 3 and
 			// 4 ×100. Index 0 is a placeholder, and lives in amounts[0] are replaced for team
 			// cats.
-			amounts.Push((object)UnityEngine.Mathf.Round(amount * multi));
+			amounts.Push(UnityEngine.Mathf.Round(amount * multi));
 		}
 		int amountSpeed = RuntimeServices.UnboxInt32(amounts[1]);
 		int amountGrip = RuntimeServices.UnboxInt32(amounts[3]);
@@ -2247,7 +2247,7 @@ public class MenuGUI : UnityEngine.MonoBehaviour
 		int amountJump = 80;
 		if (i >= 0)
 		{
-			amounts[0] = (object)_Main.catLives[i];
+			amounts[0] = _Main.catLives[i];
 			// Each of the three clothing slots multiplies the stats in turn, rounding after each
 			// step. Example: speed 40 with factors 1.1, 1.0, 1.1 becomes 44, 44, then 48.
 			for (int j = 0; j < 3; j++)
@@ -2375,9 +2375,9 @@ public class MenuGUI : UnityEngine.MonoBehaviour
 		{
 			// Pushes 33 and 34 so help arrows become hoverable on the pause page. The two pops
 			// below must mirror exactly this push.
-			sp.Push((object)33, new object[]
+			sp.Push(33, new object[]
 			{
-				(object)34
+				34
 			});
 		}
 		else
@@ -2401,29 +2401,29 @@ public class MenuGUI : UnityEngine.MonoBehaviour
 			{
 				"MUSIC",
 				"Turn music on and off",
-				(object)200,
-				(object)32
+				200,
+				32
 			},
 			new object[]
 			{
 				"SOUND EFFECTS",
 				"Turn sound effects on and off.",
-				(object)250,
-				(object)32
+				250,
+				32
 			},
 			new object[]
 			{
 				"HIGH QUALITY",
 				"High quality graphics look better but if the game runs slowly then try turning them off.",
-				(object)250,
-				(object)58
+				250,
+				58
 			},
 			new object[]
 			{
 				"VISUAL EFFECTS",
 				"Turn special visual effects on and off.",
-				(object)250,
-				(object)32
+				250,
+				32
 			}
 		});
 		int mouseOned = -1;
@@ -2471,12 +2471,12 @@ public class MenuGUI : UnityEngine.MonoBehaviour
 		{
 			roArr = new UnityScript.Lang.Array(new object[]
 			{
-				(object)3,
-				(object)4,
-				(object)5,
-				(object)6,
-				(object)7,
-				(object)8
+				3,
+				4,
+				5,
+				6,
+				7,
+				8
 			});
 			foreach (object item in roArr)
 			{
